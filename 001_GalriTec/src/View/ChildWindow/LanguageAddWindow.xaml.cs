@@ -1,0 +1,430 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+using System.Xml;
+using GalriTec.InitConfiguration.FileHandle;
+using ZENRETIXWindow.Controls;
+using XmlOperation = GalriTec.InitConfiguration.FileHandle.XmlOperation;
+
+namespace GalriTec.View.ChildWindow
+{
+	public partial class LanguageAddWindow : BlueWindow
+	{
+		private string importFilePath = "";
+
+		private string languageRootPath = Environment.CurrentDirectory+"\\Init\\LanguageInit\\";
+
+		private List<string> languageCodeList;
+
+		private List<string> languagePathList;
+
+		private string[] langNameArray;
+
+		//返回的所有机型代号
+		private List<string> machineCodeList;
+
+		private string[] saveNameArray = new string[]
+		{
+			"ParameterConfig",
+			"MonitorConfig",
+			"ScopeConfig",
+			"WarnConfig",
+			"WarnInformation",
+			"BasicConfig"
+		};
+
+		/// <summary>
+		/// One list of parsed DataSets per machine code, at the same index as machineCodeList;
+		/// systemInitFilePathList holds the matching source paths at the same [machine][file]
+		/// positions.
+		/// </summary>
+		private List<List<DataSet>> systemInitFileList = new List<List<DataSet>>();
+
+		private List<List<string>> systemInitFilePathList = new List<List<string>>();
+
+		public LanguageAddWindow()
+		{
+			this.InitializeComponent();
+			this.languageCodeList = App.LanguageCodeList;
+			this.languagePathList = App.LanguagePathList;
+			this.LanguageWindowInit();
+		}
+
+		private void LanguageWindowInit()
+		{
+			// One display-name slot per existing language, in languageCodeList order; a slot is
+			// filled only when its text box loses focus.
+			this.langNameArray = new string[this.languageCodeList.Count];
+			for (int i = 0; i < this.languageCodeList.Count; i++)
+			{
+				TextBlock langLabel = new TextBlock
+				{
+					Text = (string)TryFindResource(this.languageCodeList[i] + "Lang"),
+					Margin = new Thickness(0.0, 0.0, 5.0, 0.0),
+					VerticalAlignment = VerticalAlignment.Center
+				};
+				TextBox textBox = new TextBox
+				{
+					MinWidth = 80.0,
+					Tag = this.languageCodeList[i],
+					Margin = new Thickness(0.0, 0.0, 30.0, 3.0)
+				};
+				textBox.LostFocus += this.text1_LostFocus;
+				this.fileWp.Children.Add(langLabel);
+				this.fileWp.Children.Add(textBox);
+			}
+			GalriTec.InitConfiguration.FileHandle.IniFileOperatoin iniFileOperatoin = new GalriTec.InitConfiguration.FileHandle.IniFileOperatoin(Environment.CurrentDirectory + "\\Init\\Config\\BasicInit.ini");
+			//获取所有机型代码列表
+			this.machineCodeList = iniFileOperatoin.GetUnKnowStringValueList("AllMachineModel", "MachineModel");
+			//BasicInit.ini文件的预生成区域,设置机型和导入按钮.
+			for (int j = 0; j < this.machineCodeList.Count; j++)
+			{
+				TextBlock textBlock = new TextBlock();
+				textBlock.Text = (string)this.TryFindResource("Machine" + this.machineCodeList[j]);
+				textBlock.Margin = new Thickness(0.0, 0.0, 5.0, 0.0);
+				Button button = new Button();
+				button.Content = (string)this.TryFindResource("ImportFileLang");
+				button.Click += this.fileImportBtn_Click;
+				button.Tag = this.machineCodeList[j];
+				button.Style = (Style)this.TryFindResource("newBlueBtnStyle");
+				button.Margin = new Thickness(0.0, 0.0, 20.0, 0.0);
+				this.maCodeWp.Children.Add(textBlock);
+				this.maCodeWp.Children.Add(button);
+				// An empty pair is added for every machine so both lists keep the same length and
+				// order as machineCodeList before any file is chosen.
+				List<DataSet> item = new List<DataSet>();
+				this.systemInitFileList.Add(item);
+				List<string> item2 = new List<string>();
+				this.systemInitFilePathList.Add(item2);
+			}
+		}
+
+		private void text1_LostFocus(object sender, RoutedEventArgs e)
+		{
+			TextBox textBox = (TextBox)sender;
+			int index = this.languageCodeList.IndexOf(textBox.Tag.ToString());
+			this.langNameArray[index] = textBox.Text;
+		}
+
+		private void OpenFileBtn_Click(object sender, RoutedEventArgs e)
+		{
+			System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
+			string str = this.FindResource("LanguageSetLang") as string;
+			openFileDialog.Title = str;
+			string text = "";
+			if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			{
+				text = openFileDialog.FileName;
+				// Any path containing ".xaml" is accepted; otherwise importFilePath is cleared,
+				// which makes the import check fail.
+				if (text.Contains(".xaml"))
+				{
+					string text2;
+					this.fileDesTBox.ToolTip = (text2 = text);
+					this.filePathTBox.Text = text2;
+					this.importFilePath = text;
+				}
+				else
+				{
+					this.importFilePath = "";
+					ViewHandler viewHandler = new ViewHandler();
+					viewHandler.WarningWindowOpen("ImportXamlWarnLang");
+				}
+			}
+		}
+
+		private void outBtn_Click(object sender, RoutedEventArgs e)
+		{
+			System.Windows.Forms.FolderBrowserDialog folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
+			if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			{
+				string path = folderBrowserDialog.SelectedPath;
+				string languageCode = App.LanguageCode;
+				int index = this.languageCodeList.IndexOf(languageCode);
+				ResourceDictionary resourceDictionary = new ResourceDictionary
+				{
+					Source = new Uri(this.languagePathList[index], UriKind.Absolute)
+				};
+				// "hh" is the 12-hour clock, so code "en" exported at 15:30 on the 5th gives
+				// "en050330.xaml".
+				path = path + "\\" + languageCode + DateTime.Now.ToString("ddhhmm") + ".xaml";
+				XmlWriterSettings xmlWriterSettings = new XmlWriterSettings();
+				xmlWriterSettings.Indent = true;
+				XmlWriter writer = XmlWriter.Create(path, xmlWriterSettings);
+				XamlWriter.Save(resourceDictionary, writer);
+				xmlWriterSettings.CloseOutput = true;
+				writer.Close();
+				ViewHandler viewHandler = new ViewHandler();
+				string text = (string)TryFindResource("LangOutSuccLang") + "\n" + path;
+				viewHandler.FullReminderWindow(text);
+			}
+		}
+
+		private void StartImportBtn_Click(object sender, RoutedEventArgs e)
+		{
+			ViewHandler viewHandler = new ViewHandler();
+			bool flag = false;
+			string serverPaht = "";
+			try
+			{
+				//关键字对应语言类型不为空,导入文件不为空,语言名称不为空,指向的文件存在
+				if (langCodeTBox.Text != "" && desPathTBox.Text != "" && importFilePath != "" && !langNameArray.Contains("") && File.Exists(filePathTBox.Text))
+				{
+					// The imported dictionary is loaded only to read ParamInfoPathLang; if that
+					// key is absent, serverPaht stays "".
+					ResourceDictionary resourceDictionary = new ResourceDictionary
+					{
+						Source = new Uri(filePathTBox.Text, UriKind.Absolute)
+					};
+					//获取导入文件中预存的参数目录文件夹.
+					if (resourceDictionary.Contains("ParamInfoPathLang"))
+					{
+						serverPaht = (string)resourceDictionary["ParamInfoPathLang"];
+					}
+					// Every chosen parameter file must be named Name_Machine_Folder, e.g.
+					// "ParameterConfig_M1_P1" for machine M1 and ParamInfoPathLang "P1", with Name
+					// from saveNameArray. A machine with no chosen files passes this check.
+					bool flag2 = true;
+					for (int i = 0; i < this.systemInitFilePathList.Count; i++)
+					{
+						string text3 = this.machineCodeList[i];
+						for (int j = 0; j < this.systemInitFilePathList[i].Count; j++)
+						{
+							if (this.systemInitFilePathList[i][j] != "")
+							{
+								string fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(this.systemInitFilePathList[i][j]);
+								string[] array = fileNameWithoutExtension.Split('_');
+								if (array.Length == 3 && this.saveNameArray.Contains(array[0]) && array[1] == text3 && array[2] == serverPaht)
+								{
+									continue;
+								}
+								flag2 = false;
+								break;
+							}
+							else
+							{
+								flag2 = false;
+								break;
+							}
+						}
+						if (!flag2)
+						{
+							break;
+						}
+					}
+					if (!flag2)
+					{
+						viewHandler.WarningWindowOpen("NewConfigFileFailedLang");
+						return;
+					}
+					else
+					{
+						string fileNameWithoutExtension2 = System.IO.Path.GetFileNameWithoutExtension(filePathTBox.Text);
+						if (fileNameWithoutExtension2 != langCodeTBox.Text)
+						{
+							string directoryName = Path.GetDirectoryName(langCodeTBox.Text);
+							File.Move(langCodeTBox.Text, directoryName + "\\" + langCodeTBox.Text + ".xaml");
+						}
+						else
+						{
+							// Overwrite is false, so an existing file of that name throws; the
+							// exception is swallowed below.
+							File.Copy(filePathTBox.Text, Environment.CurrentDirectory + "\\Init\\LanguageInit\\" + langCodeTBox.Text + ".xaml", false);
+						}
+						// Each existing language file gets a "<code>Lang" entry holding the name
+						// typed for that language, so the new language can be listed in every
+						// language. An existing entry is kept, but the file is rewritten either
+						// way.
+						for (int k = 0; k < this.languageCodeList.Count; k++)
+						{
+							ResourceDictionary resourceDictionary2 = new ResourceDictionary
+							{
+								Source = new Uri(this.languagePathList[k], UriKind.Absolute)
+							};
+							if (!resourceDictionary2.Contains(langCodeTBox.Text + "Lang"))
+							{
+								resourceDictionary2.Add(langCodeTBox.Text + "Lang", langNameArray[k]);
+							}
+							XmlWriterSettings xmlWriterSettings = new XmlWriterSettings();
+							xmlWriterSettings.Indent = true;
+							XmlWriter writer2 = XmlWriter.Create(this.languagePathList[k], xmlWriterSettings);
+							XamlWriter.Save(resourceDictionary2, writer2);
+							xmlWriterSettings.CloseOutput = true;
+							writer2.Close();
+							// Once any language file is rewritten, the restart question is shown
+							// even if a later step throws.
+							flag = true;
+						}
+						XmlOperation xmlOperation = new XmlOperation();
+						for (int k = 0; k < this.systemInitFilePathList.Count; k++)
+						{
+							string text5 = this.machineCodeList[k];
+							for (int l = 0; l < this.systemInitFilePathList[k].Count; l++)
+							{
+								string fileName = System.IO.Path.GetFileName(this.systemInitFilePathList[k][l]);
+								// Parameter files go to File\_<machine>\<ParamInfoPathLang>\;
+								// CreateDirectory does nothing if the folder exists.
+								string str = Environment.CurrentDirectory + "\\File\\_" + text5 + "\\" + serverPaht + "\\";
+								Directory.CreateDirectory(str);
+								xmlOperation.XmlWriteForDataSet2(this.systemInitFileList[k][l], text5, str + fileName);
+							}
+							//尝试添加帮助文件.
+							string str2 = Environment.CurrentDirectory + string.Format("\\Help\\{0}\\", serverPaht);
+							// This sits inside the machine loop, so the help file is copied once
+							// per machine to the same target, overwriting each time.
+							Directory.CreateDirectory(str2);
+							if (File.Exists(this.desPathTBox.Text))
+							{
+								string fileName2 = System.IO.Path.GetFileName(this.desPathTBox.Text);
+								File.Copy(this.desPathTBox.Text, str2 + fileName2, true);
+							}
+						}
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+			}
+			if (flag)
+			{
+				bool flag6 = viewHandler.QuestionWindowOpen("ImportSuccessWarnLang");
+				if (flag6)
+				{
+					this.Close();
+					System.Windows.Application.Current.Shutdown();
+					MainWindow.isRestart = true;
+				}
+				else
+				{
+					this.Close();
+				}
+			}
+			else
+			{
+				ViewHandler viewHandler2 = new ViewHandler();
+				viewHandler2.WarningWindowOpen("ImportFailedWarnLang");
+			}
+		}
+
+		private void canelBtn_Click(object sender, RoutedEventArgs e)
+		{
+			this.Close();
+		}
+
+		private void fileImportBtn_Click(object sender, RoutedEventArgs e)
+		{
+			Button button = (Button)sender;
+			string tag = button.Tag.ToString();
+			this.ImportNewFile(tag);
+		}
+
+		/// <summary>
+		/// Replaces the files already chosen for this machine. Loading stops at the first file that
+		/// yields no DataSet or no tables, keeping only the files loaded before it.
+		/// </summary>
+		private void ImportNewFile(string machineCode)
+		{
+			bool flag = false;
+			try
+			{
+				System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog
+				{
+					Multiselect = true
+				};
+				// The radio button decides both the dialog filter and whether files are read as
+				// XML or Excel.
+				if (this.xmlRaBtn.IsChecked.Value)
+				{
+					openFileDialog.Filter = "(*.xml)|*.xml";
+				}
+				else
+				{
+					openFileDialog.Filter = "(*xls, xlsx)|*.xls;*.xlsx";
+				}
+				if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+				{
+					string text = "";
+					string[] fileNames = openFileDialog.FileNames;
+					int index = this.machineCodeList.IndexOf(machineCode);
+					this.systemInitFileList[index].Clear();
+					this.systemInitFilePathList[index].Clear();
+					for (int i = 0; i < fileNames.Length; i++)
+					{
+						System.IO.Path.GetFileNameWithoutExtension(fileNames[i]);
+						XmlOperation xmlOperation = new XmlOperation();
+						ExcelOperation excelOperation = new ExcelOperation();
+						DataSet dataSet;
+						if (this.xmlRaBtn.IsChecked.Value)
+						{
+							dataSet = xmlOperation.XmlReadToDataSet(fileNames[i]);
+						}
+						else
+						{
+							dataSet = excelOperation.ExcelToDataSet(fileNames[i]);
+						}
+						if (dataSet != null && dataSet.Tables.Count != 0 && !fileNames.Contains(machineCode))
+						{
+							this.systemInitFileList[index].Add(dataSet);
+							this.systemInitFilePathList[index].Add(fileNames[i]);
+							flag = true;
+						}
+						else
+						{
+							flag = false;
+							break;
+						}
+					}
+					if (flag)
+					{
+						// The summary lists the chosen files for all machines, not just the one
+						// just imported.
+						for (int j = 0; j < this.systemInitFileList.Count; j++)
+						{
+							text = text + (string)this.TryFindResource("Machine" + this.machineCodeList[j]) + ":";
+							text += "\n";
+							for (int k = 0; k < this.systemInitFilePathList[j].Count; k++)
+							{
+								text = text + this.systemInitFilePathList[j][k] + "\n";
+							}
+						}
+						this.fileDesTBox.Text = text;
+					}
+					else
+					{
+						this.fileDesTBox.Text = "";
+						ViewHandler viewHandler = new ViewHandler();
+						viewHandler.WarningWindowOpen("InputParaFailedLang");
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				this.fileDesTBox.Text = "";
+				ViewHandler viewHandler2 = new ViewHandler();
+				viewHandler2.WarningWindowOpen("InputParaFailedLang");
+			}
+		}
+
+		private void importDesBtn_Click(object sender, RoutedEventArgs e)
+		{
+			System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
+			string str = this.FindResource("LanguageSetLang") as string;
+			openFileDialog.Title = str;
+			string text = "";
+			openFileDialog.Filter = "(*.chm)|*.chm|(*.pdf)|*.pdf|(*.doc)|*.doc|(*.docx)|*.docx";
+			if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+			{
+				text = openFileDialog.FileName;
+				string text2;
+				this.desPathTBox.ToolTip = (text2 = text);
+				this.desPathTBox.Text = text2;
+				this.importFilePath = text;
+			}
+		}
+	}
+}
