@@ -311,9 +311,9 @@ namespace ScopDraw
                 grap.DrawLine(myPen, PointStart, PointEnd);
                 myPen.Color = measureColor;
                 PointStart.X = 12;
-                PointStart.Y = MeasurePoint2.Y - 112;
+                PointStart.Y = MeasurePoint2.Y;
                 PointEnd.X = 1012;
-                PointEnd.Y = MeasurePoint2.Y - 112;
+                PointEnd.Y = MeasurePoint2.Y;
                 grap.DrawLine(myPen, PointStart, PointEnd);
                 labelMeasureX2.ForeColor = System.Drawing.Color.Red;
                 labelMeasureX1.ForeColor = System.Drawing.Color.White;
