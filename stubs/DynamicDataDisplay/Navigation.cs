@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Threading;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 
 namespace Microsoft.Research.DynamicDataDisplay.Charts.Navigation
@@ -72,7 +73,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Navigation
         }
 
         /// <summary>
-        /// Reports after the caller's current work, as a dragged cursor would.
+        /// Reports once the plotter is laid out and the caller's current work is done.
         /// </summary>
         private void ReportPosition()
         {
@@ -80,7 +81,7 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Navigation
             {
                 return;
             }
-            Dispatcher.BeginInvoke(new Action(() =>
+            Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
             {
                 if (plotter != null && SliderPositionChangeEvent != null)
                 {
