@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 using MachineInterface;
-using MachineInterface.Source.Config;
+using Config;
 using MachineInterface.Source.Module;
 using MachineInterface.Control;
 

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 
 using MachineInterface.Control;
-using MachineInterface.Source.Config;
+using Config;
 
 
 namespace MachineInterface.Source.Module
