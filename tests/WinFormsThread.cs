@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -6,22 +7,39 @@ using System.Windows.Forms;
 namespace Tests
 {
     /// <summary>
-    /// Runs WinForms code on its own STA thread, as a program's UI thread would, and pumps its
-    /// messages so that timers tick.
+    /// Runs WinForms code on one STA thread, as a program's UI thread would, and pumps its
+    /// messages so that timers tick. Under Mono a timer started on a later thread before that
+    /// thread has a message queue is left waiting until a window is activated, so every test
+    /// shares the one thread.
     /// </summary>
     static class WinFormsThread
     {
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static WinFormsThread()
+        {
+            Thread thread = new Thread(() =>
+            {
+                foreach (Action action in work.GetConsumingEnumerable()) action();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
         public static void Run(Action action)
         {
             Exception failure = null;
-            Thread thread = new Thread(() =>
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
             {
-                try { action(); }
-                catch (Exception ex) { failure = ex; }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+                work.Add(() =>
+                {
+                    try { action(); }
+                    catch (Exception ex) { failure = ex; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
             if (failure != null)
             {
                 ExceptionDispatchInfo.Capture(failure).Throw();
