@@ -38,68 +38,6 @@ namespace GalriTec
         private const uint ES_CONTINUOUS = 0x80000000;
         private CommunicationControl control;
         private SeriportSetWindow seriSetWin;
-        internal MainWindow mainWindow;
-        internal Grid menuGrid1;
-        internal MenuItem GeneralMonMenuItem;
-        internal MenuItem QuickMonMenuItem;
-        internal MenuItem ScopeMenuItem;
-        internal MenuItem AlarmMenuItem;
-        internal MenuItem LanguageMenuItem;
-        internal MenuItem LangSet;
-        internal MenuItem addLangeMItem;
-        internal MenuItem deleteLangeMItem;
-        internal MenuItem toolMemuItem;
-        internal MenuItem systemSetMenuItem;
-        internal MenuItem paramFileMenuItem;
-        internal MenuItem addProductMenuItem;
-        internal MenuItem deleteProductMenuItem;
-        internal MenuItem helpFileMenuItem;
-        internal MenuItem aboutMenuItem;
-        internal ComboBox authorityCombox;
-        internal TextBlock firstAuTb;
-        internal TextBlock secondAuTb;
-        internal TextBlock superAuTb;
-        internal ComboBox mutiAuthorityCombox;
-        internal TextBlock mutiZeroAuTb;
-        internal TextBlock mutiFirstAuTb;
-        internal TextBlock mutiSecondAuTb;
-        internal TextBlock mutiSuperAuTb;
-        internal Grid menuGrid2;
-        internal Button CommSetBtn;
-        internal Button QuickWorkBtn;
-        internal Button ParamSetBtn;
-        internal Button GeneralMonitorBtn;
-        internal Button ScopeBtn;
-        internal Button assistBtn;
-        internal Button AlarmBtn;
-        internal TextBlock alarmTBlock;
-        internal Button servoInitStopBtn;
-        internal TextBlock initFIconTBlock;
-        internal TextBlock initStartTBlock;
-        internal TextBlock initStopTBlock;
-        internal StackPanel sendRecvSp;
-        internal Xceed.Wpf.AvalonDock.DockingManager _dockingManager;
-        internal LayoutRoot _layoutRoot;
-        internal LayoutPanel layoutPanel;
-        internal LayoutDocumentPaneGroup documentGroup;
-        internal LayoutDocumentPane docPanel;
-        internal StackPanel StausBar;
-        internal Label OnLineLable;
-        internal Label OffLineLable;
-        internal System.Windows.Shapes.Ellipse onLineBtn;
-        internal System.Windows.Shapes.Ellipse machineFalutEll;
-        internal TextBlock machineNameTBlock;
-        internal TextBlock STM32Tb;
-        internal TextBlock FPGATb;
-        internal Grid mutiStatusGrid;
-        internal Label mutiOnLineLable;
-        internal Label mutiOffLineLable;
-        internal System.Windows.Shapes.Ellipse mutiOnLineBtn;
-        internal WrapPanel wrapSp;
-        internal TextBlock mutiManNameTBlock;
-        internal TextBlock mutiSTM32Tb;
-        internal TextBlock mutiFPGATb;
-        private bool _contentLoaded;
         public static ParameterPermission currentMainPermission = ParameterPermission.FirstPermission;
         public static bool OnConnectionToAll = false;
         /// <summary>
@@ -171,6 +109,8 @@ namespace GalriTec
             // assigned in IComponentConnector.Connect. control is created before
             // MainWindowSowInInit, which writes its settings.
             this.InitializeComponent();
+            // The alarm text's blink runs through Storyboard.Begin(), which needs a direct target.
+            Storyboard.SetTarget((Storyboard) base.Resources["blinkAnimation"], this.alarmTBlock);
             this.AuthorityShowInit();
             this.control = new CommunicationControl();
             this.MenuItemLanguageInit();
@@ -897,6 +837,41 @@ namespace GalriTec
         {
             e.CanExecute = true;
             e.Handled = true;
+        }
+        /// <summary>
+        /// The language menu's command; its parameter is the chosen file's LanguageCode. Setting
+        /// App.LanguageCode loads that dictionary, so DynamicResource texts follow at once. Tab
+        /// titles and the model name were copied from the dictionary as plain text, so they are
+        /// looked up again (each tab's Frame carries its title key in Tag), and the pages reload
+        /// their language-dependent files through ChangeLanguageEvent.
+        /// </summary>
+        private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            string languageCode = e.Parameter as string;
+            if ((languageCode == null) || (languageCode == App.LanguageCode))
+            {
+                return;
+            }
+            App.LanguageCode = languageCode;
+            foreach (LayoutDocumentPane pane in new LayoutDocumentPane[] { this.docPanel, this.paramPanel })
+            {
+                foreach (LayoutContent document in pane.Children)
+                {
+                    Frame frame = document.Content as Frame;
+                    if ((frame != null) && (frame.Tag != null))
+                    {
+                        document.Title = base.TryFindResource(frame.Tag.ToString()) as string;
+                    }
+                }
+            }
+            if (OnConnectionToAll)
+            {
+                this.MachineName = base.TryFindResource("Machine" + this.MachineModelNum) as string;
+            }
+            if (ChangeLanguageEvent != null)
+            {
+                ChangeLanguageEvent(this.RootPath, this.MachineModelNum);
+            }
         }
         /// <summary>
         /// Writes the two built-in dictionaries to Init\LanguageInit as &lt;LanguageCode&gt;.xaml,
@@ -2055,360 +2030,6 @@ namespace GalriTec
         }
         private void Label_Loaded(object sender, RoutedEventArgs e)
         {
-        }
-        [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (!this._contentLoaded)
-            {
-                this._contentLoaded = true;
-                Uri resourceLocater = new Uri("/GalriTec;component/mainwindow.xaml", UriKind.Relative);
-                Application.LoadComponent(this, resourceLocater);
-            }
-        }
-        [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0"), EditorBrowsable(EditorBrowsableState.Never)]
-        void IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    // The root element is this window; mainWindow refers to it in ss_Closed and
-                    // when maximising for the scope.
-                    MainWindow winMain = (MainWindow) target;
-                    this.mainWindow = winMain;
-                    winMain.ContentRendered += new EventHandler(this.mainWindow_ContentRendered);
-                    winMain.Closing += new CancelEventHandler(this.mainWindow_Closing);
-                    winMain.Closed += new EventHandler(this.mainWindow_Closed);
-                    break;
-
-                case 2:
-                {
-                    CommandBinding binding = (CommandBinding) target;
-                    binding.CanExecute += new CanExecuteRoutedEventHandler(this.CommandBinding_CanExecute);
-                    binding.Executed += new ExecutedRoutedEventHandler(this.CommandBinding_Executed);
-                    break;
-                }
-                case 3:
-                {
-                    Label label = (Label) target;
-                    label.Loaded += new RoutedEventHandler(this.Label_Loaded);
-                    break;
-                }
-                case 4:
-                    this.menuGrid1 = (Grid) target;
-                    break;
-
-                case 5:
-                {
-                    MenuItem item = (MenuItem) target;
-                    item.Click += new RoutedEventHandler(this.CommSetBtn_Click);
-                    break;
-                }
-                case 6:
-                {
-                    MenuItem item = (MenuItem) target;
-                    item.Click += new RoutedEventHandler(this.ParamSetBtn_Click);
-                    break;
-                }
-                case 7:
-                    this.GeneralMonMenuItem = (MenuItem) target;
-                    this.GeneralMonMenuItem.Click += new RoutedEventHandler(this.GeneralMonMenuItem_Click);
-                    break;
-
-                case 8:
-                    this.QuickMonMenuItem = (MenuItem) target;
-                    this.QuickMonMenuItem.Click += new RoutedEventHandler(this.QuickMonMenuItem_Click);
-                    break;
-
-                case 9:
-                    this.ScopeMenuItem = (MenuItem) target;
-                    this.ScopeMenuItem.Click += new RoutedEventHandler(this.ScopeMenuItem_Click);
-                    break;
-
-                case 10:
-                    this.AlarmMenuItem = (MenuItem) target;
-                    this.AlarmMenuItem.Click += new RoutedEventHandler(this.AlarmMenuItem_Click);
-                    break;
-
-                case 11:
-                    this.LanguageMenuItem = (MenuItem) target;
-                    break;
-
-                case 12:
-                    this.LangSet = (MenuItem) target;
-                    break;
-
-                case 13:
-                    this.addLangeMItem = (MenuItem) target;
-                    this.addLangeMItem.Click += new RoutedEventHandler(this.addLangeMItem_Click);
-                    break;
-
-                case 14:
-                    this.deleteLangeMItem = (MenuItem) target;
-                    this.deleteLangeMItem.Click += new RoutedEventHandler(this.deleteLangeMItem_Click);
-                    break;
-
-                case 15:
-                    this.toolMemuItem = (MenuItem) target;
-                    break;
-
-                case 0x10:
-                    this.systemSetMenuItem = (MenuItem) target;
-                    this.systemSetMenuItem.Click += new RoutedEventHandler(this.systemSetMenuItem_Click);
-                    break;
-
-                case 0x11:
-                    this.paramFileMenuItem = (MenuItem) target;
-                    this.paramFileMenuItem.Click += new RoutedEventHandler(this.paramFileMenuItem_Click);
-                    break;
-
-                case 0x12:
-                    this.addProductMenuItem = (MenuItem) target;
-                    this.addProductMenuItem.Click += new RoutedEventHandler(this.addProductMenuItem_Click);
-                    break;
-
-                case 0x13:
-                    this.deleteProductMenuItem = (MenuItem) target;
-                    this.deleteProductMenuItem.Click += new RoutedEventHandler(this.deleteProductMenuItem_Click);
-                    break;
-
-                case 20:
-                    this.helpFileMenuItem = (MenuItem) target;
-                    this.helpFileMenuItem.Click += new RoutedEventHandler(this.helpFileMenuItem_Click);
-                    break;
-
-                case 0x15:
-                    this.aboutMenuItem = (MenuItem) target;
-                    this.aboutMenuItem.Click += new RoutedEventHandler(this.aboutMenuItem_Click);
-                    break;
-
-                case 0x16:
-                    this.authorityCombox = (ComboBox) target;
-                    this.authorityCombox.SelectionChanged += new SelectionChangedEventHandler(this.authorityCombox_SelectionChanged);
-                    this.authorityCombox.DropDownOpened += new EventHandler(this.authorityCombox_DropDownOpened);
-                    break;
-
-                case 0x17:
-                    this.firstAuTb = (TextBlock) target;
-                    break;
-
-                case 0x18:
-                    this.secondAuTb = (TextBlock) target;
-                    break;
-
-                case 0x19:
-                    this.superAuTb = (TextBlock) target;
-                    break;
-
-                case 0x1a:
-                    this.mutiAuthorityCombox = (ComboBox) target;
-                    this.mutiAuthorityCombox.SelectionChanged += new SelectionChangedEventHandler(this.mutiAuthorityCombox_SelectionChanged);
-                    // Both combos share one DropDownOpened handler.
-                    this.mutiAuthorityCombox.DropDownOpened += new EventHandler(this.authorityCombox_DropDownOpened);
-                    break;
-
-                case 0x1b:
-                    this.mutiZeroAuTb = (TextBlock) target;
-                    break;
-
-                case 0x1c:
-                    this.mutiFirstAuTb = (TextBlock) target;
-                    break;
-
-                case 0x1d:
-                    this.mutiSecondAuTb = (TextBlock) target;
-                    break;
-
-                case 30:
-                    this.mutiSuperAuTb = (TextBlock) target;
-                    break;
-
-                case 0x1f:
-                    this.menuGrid2 = (Grid) target;
-                    break;
-
-                case 0x20:
-                {
-                    this.CommSetBtn = (Button) target;
-                    this.CommSetBtn.Click += new RoutedEventHandler(this.CommSetBtn_Click);
-                    break;
-                }
-                case 0x21:
-                {
-                    this.QuickWorkBtn = (Button) target;
-                    this.QuickWorkBtn.Click += new RoutedEventHandler(this.QuickWorkBtn_Click);
-                    break;
-                }
-                case 0x22:
-                {
-                    this.ParamSetBtn = (Button) target;
-                    this.ParamSetBtn.Click += new RoutedEventHandler(this.ParamSetBtn_Click);
-                    break;
-                }
-                case 0x23:
-                {
-                    this.GeneralMonitorBtn = (Button) target;
-                    this.GeneralMonitorBtn.Click += new RoutedEventHandler(this.GeneralMonMenuItem_Click);
-                    break;
-                }
-                case 0x24:
-                {
-                    this.ScopeBtn = (Button) target;
-                    this.ScopeBtn.Click += new RoutedEventHandler(this.ScopeBtn_Click);
-                    break;
-                }
-                case 0x25:
-                {
-                    this.assistBtn = (Button) target;
-                    this.assistBtn.Click += new RoutedEventHandler(this.assistBtn_Click);
-                    break;
-                }
-                case 0x26:
-                {
-                    this.AlarmBtn = (Button) target;
-                    this.AlarmBtn.Click += new RoutedEventHandler(this.AlarmBtn_Click);
-                    break;
-                }
-                case 0x27:
-                {
-                    this.alarmTBlock = (TextBlock) target;
-                    break;
-                }
-                case 40:
-                {
-                    this.servoInitStopBtn = (Button) target;
-                    this.servoInitStopBtn.Click += new RoutedEventHandler(this.servoInitStopBtn_Click);
-                    break;
-                }
-                case 0x29:
-                {
-                    this.initFIconTBlock = (TextBlock) target;
-                    break;
-                }
-                case 0x2a:
-                {
-                    this.initStartTBlock = (TextBlock) target;
-                    break;
-                }
-                case 0x2b:
-                {
-                    this.initStopTBlock = (TextBlock) target;
-                    break;
-                }
-                case 0x2c:
-                {
-                    this.sendRecvSp = (StackPanel) target;
-                    break;
-                }
-                case 0x2d:
-                {
-                    this._dockingManager = (Xceed.Wpf.AvalonDock.DockingManager) target;
-                    break;
-                }
-                case 0x2e:
-                {
-                    this._layoutRoot = (LayoutRoot) target;
-                    break;
-                }
-                case 0x2f:
-                {
-                    this.layoutPanel = (LayoutPanel) target;
-                    break;
-                }
-                case 0x30:
-                {
-                    this.documentGroup = (LayoutDocumentPaneGroup) target;
-                    break;
-                }
-                case 0x31:
-                {
-                    this.docPanel = (LayoutDocumentPane) target;
-                    break;
-                }
-                case 50:
-                {
-                    this.StausBar = (StackPanel) target;
-                    break;
-                }
-                case 0x33:
-                {
-                    this.OnLineLable = (Label) target;
-                    break;
-                }
-                case 0x34:
-                {
-                    this.OffLineLable = (Label) target;
-                    break;
-                }
-                case 0x35:
-                {
-                    this.onLineBtn = (System.Windows.Shapes.Ellipse) target;
-                    break;
-                }
-                case 0x36:
-                {
-                    this.machineFalutEll = (System.Windows.Shapes.Ellipse) target;
-                    break;
-                }
-                case 0x37:
-                {
-                    this.machineNameTBlock = (TextBlock) target;
-                    break;
-                }
-                case 0x38:
-                {
-                    this.STM32Tb = (TextBlock) target;
-                    break;
-                }
-                case 0x39:
-                {
-                    this.FPGATb = (TextBlock) target;
-                    break;
-                }
-                case 0x3a:
-                {
-                    this.mutiStatusGrid = (Grid) target;
-                    break;
-                }
-                case 0x3b:
-                {
-                    this.mutiOnLineLable = (Label) target;
-                    break;
-                }
-                case 60:
-                {
-                    this.mutiOffLineLable = (Label) target;
-                    break;
-                }
-                case 0x3d:
-                {
-                    this.mutiOnLineBtn = (System.Windows.Shapes.Ellipse) target;
-                    break;
-                }
-                case 0x3e:
-                {
-                    this.wrapSp = (WrapPanel) target;
-                    break;
-                }
-                case 0x3f:
-                {
-                    this.mutiManNameTBlock = (TextBlock) target;
-                    break;
-                }
-                case 0x40:
-                {
-                    this.mutiSTM32Tb = (TextBlock) target;
-                    break;
-                }
-                case 0x41:
-                {
-                    this.mutiFPGATb = (TextBlock) target;
-                    break;
-                }
-                default:
-                    this._contentLoaded = true;
-                    break;
-            }
         }
 
         public delegate void AddQuickMonitorItem(List<DataRow> addDataRowS);

@@ -98,6 +98,13 @@ namespace Microsoft.Research.DynamicDataDisplay.Charts.Navigation
     {
         public IList<Brush> ChannelColors { get; private set; }
 
+        /// <summary>
+        /// The texts shown for the X and the Y under the mouse; X is asked first.
+        /// </summary>
+        public Func<double, string> XTextMapping { get; set; }
+
+        public Func<double, string> YTextMapping { get; set; }
+
         public void MyChannelInit(List<Brush> colors)
         {
             ChannelColors = colors;

@@ -1856,7 +1856,7 @@ namespace GalriTec.Communication
                 if (modbusRe.Length > 0 && crcInfo.CRC16(modbusRe) == 0)
                 {
                     retList = modbusReceive.Receive(modbusRe);
-                    if (retList.ErrorCode != ModBusError.NoError)
+                    if (retList.ErrorCode != ModbusError.ExceptionNull)
                     {
                         SendFailedFlag = true;
                         return;

@@ -1,6 +1,4 @@
 using GalriTec.Communication;
-using GalriTec.Helpers;
-using GalriTec.Param;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using GalriTec.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Data;

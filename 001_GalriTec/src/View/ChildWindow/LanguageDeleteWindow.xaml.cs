@@ -1,5 +1,4 @@
 using GalriTec.InitConfiguration.FileHandle;
-using GalriTec.InitConfiguration.PCConfigInit;
 using GalriTec.Properties;
 using Microsoft.Win32;
 using System;

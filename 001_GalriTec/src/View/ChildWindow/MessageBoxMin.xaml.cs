@@ -2,7 +2,6 @@ using GalriTec.InitConfiguration.FileHandle;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using GalriTec.InitConfiguration.PCConfigInit;
 
 namespace GalriTec.View.ChildWindow
 {

@@ -1,5 +1,4 @@
 using GalriTec.InitConfiguration.FileHandle;
-using GalriTec.InitConfiguration.PCConfigInit;
 using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Windows;

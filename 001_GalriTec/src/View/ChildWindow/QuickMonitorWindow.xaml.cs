@@ -6,11 +6,8 @@ using System.Windows.Media;
 using ZENRETIXWindow.Controls;
 using GalriTec.InitConfiguration.FileHandle;
 using GalriTec.Communication;
-using GalriTec.View.ClassObject;
-using GalriTec.Serial_Port;
 using GalriTec.View.DockPage;
 using System.Windows.Controls;
-using GalriTec.ChineseName;
 
 namespace GalriTec.View.ChildWindow
 {

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Threading;
-using MessageBox = ZENRETIXWindow.Controls.MessageBox;
 
 namespace GalriTec.View.ChildWindow
 {

@@ -1,5 +1,4 @@
 using GalriTec.InitConfiguration.FileHandle;
-using GalriTec.InitConfiguration.PCConfigInit;
 using GalriTec.Properties;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using GalriTec.Communication;
 using GalriTec.InitConfiguration.FileHandle;
 using System.Data;
 using System.IO;
-using GalriTec.BasicTools;
 
 namespace GalriTec.View.DockPage
 {

@@ -1,8 +1,5 @@
-using DynamicDataDisplay.Common.Auxiliary;
 using GalriTec.Communication;
 using GalriTec.InitConfiguration.FileHandle;
-using GalriTec.InitConfiguration.LogHandle;
-using GalriTec.InitConfiguration.MyControlData;
 using System;
 using System.Collections.Generic;
 using System.Data;

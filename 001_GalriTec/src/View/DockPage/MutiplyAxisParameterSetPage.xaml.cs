@@ -1,11 +1,6 @@
 using GalriTec.BasicCommunication;
 using GalriTec.Communication;
-using GalriTec.Model;
-using GalriTec.Model.UserConfig;
-using GalriTec.Util;
 using GalriTec.View.ChildWindow;
-using GalriTec.View.UserWindow;
-using GalriTec.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,11 +10,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using GalriTec.BasicCommunication;
-using GalriTec.DAL.Config;
 using GalriTec.Communication;
 using GalriTec.InitConfiguration.FileHandle;
 using GalriTec.View.ChildWindow;
-using GalriTec.ViewModel.HandlerModel;
 
 namespace GalriTec.View.DockPage
 {

@@ -12,9 +12,7 @@ using Microsoft.Research.DynamicDataDisplay;
 using Microsoft.Research.DynamicDataDisplay.Charts;
 using Microsoft.Research.DynamicDataDisplay.DataSources;
 using Microsoft.Research.DynamicDataDisplay.PointMarkers;
-using Microsoft.Research.DynamicDataDisplay.ViewportRestrictions;
 using Microsoft.Research.DynamicDataDisplay.Charts.Navigation;
-using Microsoft.Research.DynamicDataDisplay.Common;
 namespace GalriTec.View.MyChartControl
 {
     /// <summary>
@@ -128,6 +126,19 @@ namespace GalriTec.View.MyChartControl
             {
                 plotter.Children.Add(plotter.MouseNavigation);
             }
+        }
+        /// <summary>
+        /// 图表初始化：四个轴的默认颜色（OscilloscopePage 随后换成保存的通道颜色），游标读数的格式，
+        /// X 轴的初始范围
+        /// </summary>
+        private void ScopeChartShowInit()
+        {
+            allAxisColors = new Brush[] { Brushes.Red, Brushes.Blue, Brushes.Green, Brushes.DarkOrange };
+            ChangeAllAxisColor();
+            // The cursor shows X with two decimals and, for each line, its value at that X.
+            cursorCoordinateGraph.XTextMapping = ChangeFullXValue;
+            cursorCoordinateGraph.YTextMapping = ChangeFullYValue;
+            ChangeXAxisRange(XAxisRange);
         }
         public void UnBindingHandler()
         {
@@ -728,6 +739,33 @@ namespace GalriTec.View.MyChartControl
                     cursorCoordinateGraph.ChangeColor(allAxisColors);
                 }
             }
+        }
+        public void ChangeMainVerticalAxisColor(SolidColorBrush color)
+        {
+            allAxisColors[1] = color;
+            VerticalAxis mainAxis = (VerticalAxis)plotter.MainVerticalAxis;
+            mainAxis.Foreground = color;
+            mainAxis.AxisControl.TicksPath.Stroke = color;
+            //进行颜色同步
+            if (lineInPanelPosition != null && lineInPanelPosition.Contains(1))
+            {
+                int tempLine = lineInPanelPosition.IndexOf(1);
+                if (MarkLineSources != null && MarkLineSources[tempLine] != null)
+                {
+                    MarkLineSources[tempLine].LineGraph.Stroke = allAxisColors[1];
+                    cursorCoordinateGraph.ChangeColor(allAxisColors);
+                }
+            }
+        }
+        /// <summary>
+        /// 四个通道颜色同步到坐标轴和曲线：位置 0 左轴，1 主轴，2 右1轴，3 右2轴
+        /// </summary>
+        private void ChangeAllAxisColor()
+        {
+            ChangeVerticalAxisLeft1Color((SolidColorBrush)allAxisColors[0]);
+            ChangeMainVerticalAxisColor((SolidColorBrush)allAxisColors[1]);
+            ChangeVerticalAxisRight1Color((SolidColorBrush)allAxisColors[2]);
+            ChangeVerticalAxisRight2Color((SolidColorBrush)allAxisColors[3]);
         }
         public void ChangeVerticalAxisRight1Color(SolidColorBrush color)
         {

@@ -5,7 +5,6 @@ using System.IO.Ports;
 using ZENRETIXWindow.Controls;
 using GalriTec;
 using GalriTec.InitConfiguration.FileHandle;
-using GalriTec.Model;
 using System.Windows.Threading;
 
 
