@@ -18,6 +18,13 @@ namespace Tests.GalriTec
     {
         static readonly string Root = AppDomain.CurrentDomain.BaseDirectory;
 
+        static IniFileOperatoin Ini(string name)
+        {
+            string path = Path.Combine(Root, "Init", "Config", name);
+            Assert.True(File.Exists(path), path);
+            return new IniFileOperatoin(path);
+        }
+
         /// <summary>ParamInfoPathLang of each language file App lists: the data folder's name.</summary>
         static List<string> LanguageFolders()
         {
@@ -47,12 +54,16 @@ namespace Tests.GalriTec
         [Fact]
         public void ShippedTablesHoldWhatThePagesRead()
         {
+            IniFileOperatoin basic = Ini("BasicInit.ini");
+            List<string> models = basic.GetUnKnowStringValueList("AllMachineModel", "MachineModel");
+            List<string> multiAxis = basic.GetUnKnowStringValueList("MutiplyServoType", "Machine");
+            Assert.Equal(new[] { "512", "516" }, models);
+            Assert.Equal(new[] { "516" }, multiAxis);
             foreach (string folder in LanguageFolders())
             {
-                // 512 is a single-axis model, 516 a multi-axis one ([MutiplyServoType]).
-                foreach (string model in new[] { "512", "516" })
+                foreach (string model in models)
                 {
-                    bool multi = model == "516";
+                    bool multi = multiAxis.Contains(model);
                     // Parameter pages: 19 fields (24 with the multi-axis register fields), the
                     // model as DataSetName, and the row filter on the authority and hidden fields.
                     DataSet parameters = Table(model, folder, "ParameterConfig");
@@ -126,6 +137,54 @@ namespace Tests.GalriTec
                     }
                 }
             }
+        }
+
+        [Fact]
+        public void ShippedIniFilesHoldWhatTheProgramReads()
+        {
+            IniFileOperatoin basic = Ini("BasicInit.ini");
+            foreach (string key in new[] { "DefaultWriteSleep", "CheckedWriteSleep", "CheckedWriteNum" })
+                Convert.ToInt32(basic.ReadValueIniFile("ParameterConfig", key));
+            foreach (string key in new[] { "PortReadTimeout", "MaxFailedCount", "OnlineTestTimeout" })
+                Convert.ToInt32(basic.ReadValueIniFile("ConnectSystemConfig", key));
+            Convert.ToBoolean(basic.ReadValueIniFile("DebugMode", "ParamWriteLog"));
+            Convert.ToBoolean(basic.ReadValueIniFile("DebugMode", "MutiPlyAxisFuntion"));
+            // Start-up levels stay at the first one; the higher ones sit behind the password.
+            Assert.Equal("1", basic.ReadValueIniFile("AuthorityInit", "AuthorityLevel"));
+            Assert.Equal("1", basic.ReadValueIniFile("AuthorityInit", "MutiAxisAuthorityLevel"));
+            Assert.Equal(8, basic.GetUnKnowStringValueList("HistoryAlarmAddress512", "hisAddress").Select(a => Convert.ToUInt16(a)).Count());
+            Assert.NotEqual("", basic.ReadValueIniFile("AboutConfig", "VersionNum"));
+
+            IniFileOperatoin scope = Ini("ScopeInit.ini");
+            Assert.Equal(0, Convert.ToInt32(scope.ReadValueIniFile("BasicConfig", "ReadPointNum")) % 5);
+            foreach (string key in new[] { "TriChSelect", "TriCoSelect", "TriLevelSelect", "TriPreSelect" })
+                Convert.ToDouble(scope.ReadValueIniFile("TriggerModeDefault", key), CultureInfo.InvariantCulture);
+            Assert.NotEmpty(scope.GetUnKnowStringValueList("AllDimension", "dimension"));
+            List<string> rates = scope.GetUnKnowStringValueList("SamFrequencyConfig", "SamFrequency");
+            List<string> codes = scope.GetUnKnowStringValueList("SamFrequencyModBus", "FreModBusValue");
+            Assert.NotEmpty(rates);
+            Assert.Equal(rates.Count, codes.Count);
+            codes.ForEach(c => Convert.ToUInt16(c));
+            // The point-mode default period (15) must be one the period list offers.
+            Assert.Contains("15", scope.GetUnKnowStringValueList("SamPeriodConfig", "SamPeriod"));
+            Assert.True(scope.GetUnKnowStringValueList("ModeQuickTemp", "NameCh").Count >= 12);
+            // Each quick channel set names, by part of the name, a signal of every language's
+            // table; channels 3 and 4 take only 16-bit signals.
+            foreach (string model in new[] { "512", "516" })
+                foreach (string folder in LanguageFolders())
+                {
+                    DataTable table = Table(model, folder, "ScopeConfig").Tables[0];
+                    for (int set = 0; set < 3; set++)
+                        for (int channel = 0; channel < 4; channel++)
+                        {
+                            string part = scope.ReadValueIniFile(model + "ModeQuick", set + "NameCh" + channel);
+                            Assert.NotEqual("", part);
+                            DataRow signal = table.Rows.Cast<DataRow>().FirstOrDefault(r => r[1].ToString().Contains(part));
+                            Assert.NotNull(signal);
+                            if (channel >= 2)
+                                Assert.NotEqual("32", signal[2].ToString());
+                        }
+                }
         }
 
         [Fact]
