@@ -569,11 +569,10 @@ namespace GalriTec
                         }
                         for (int i = 0; i < AxisCount; i++)
                         {
-                            // stationAddressMain here still holds the address from before this
-                            // connect; it takes addr only further down. Axes get consecutive
-                            // addresses, for example 1 and 2 for a first address of 1. The address
-                            // string becomes the Tag that status reports are matched against.
-                            int addrTemp = stationAddressMain + i;
+                            // Axes get consecutive addresses from this connect's address, for
+                            // example 1 and 2 for a first address of 1. The address string becomes
+                            // the Tag that status reports are matched against.
+                            int addrTemp = addr + i;
                             string slaveAddr = addrTemp.ToString();
                             StackPanel multiSp = new StackPanel {
                                 HorizontalAlignment = HorizontalAlignment.Left,

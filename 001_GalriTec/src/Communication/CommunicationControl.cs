@@ -349,6 +349,7 @@ namespace GalriTec.Communication
             OscilloscopePage.ScopeInquiryHandleEvent += OscilloscopePage_ScopeInquiryHandleEvent;
             OscilloscopePage.InquiryVersionHandleEvent += OscilloscopePage_InquiryVersionHandleEvent;
             AlarmPage.ReadHisAlarmHandlerEvent += AlarmPage_ReadHisAlarmHandlerEvent;//查询历史报警
+            MultiplyAxisAlarmPage.ReadHisAlarmHandlerEvent += AlarmPage_ReadHisAlarmHandlerEvent;
             AlarmPage.AlarmReadSwitchEvent += AlarmPage_AlarmReadSwitchEvent;//读取警报代码开关处理
             AutorityManageWindow.MutiAxisAuthWindowChangeEvent += MainWindow_MutiAxisAuthorityChangeEvent;
             MultiplyAxisAlarmPage.MutiAxisAlarmReadSwitchEvent += AlarmPage_AlarmReadSwitchEvent;
@@ -1787,6 +1788,12 @@ namespace GalriTec.Communication
                 ComputerSystemStop();
                 return;
             }
+            AllSendCount++;
+            if (!SendFailedFlag)
+            {
+                AllRecvCount++;
+            }
+            SendRecvCountToMainEvent?.Invoke(AllSendCount, AllRecvCount);
             
             //系统处理
             if (InTimeSendMsg.ModbusMsg.Cmd == CommModel.Write_06)

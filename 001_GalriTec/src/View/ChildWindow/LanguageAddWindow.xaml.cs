@@ -227,8 +227,7 @@ namespace GalriTec.View.ChildWindow
 						string fileNameWithoutExtension2 = System.IO.Path.GetFileNameWithoutExtension(filePathTBox.Text);
 						if (fileNameWithoutExtension2 != langCodeTBox.Text)
 						{
-							string directoryName = Path.GetDirectoryName(langCodeTBox.Text);
-							File.Move(langCodeTBox.Text, directoryName + "\\" + langCodeTBox.Text + ".xaml");
+							File.Move(filePathTBox.Text, this.languageRootPath + langCodeTBox.Text + ".xaml");
 						}
 						else
 						{
@@ -423,7 +422,6 @@ namespace GalriTec.View.ChildWindow
 				string text2;
 				this.desPathTBox.ToolTip = (text2 = text);
 				this.desPathTBox.Text = text2;
-				this.importFilePath = text;
 			}
 		}
 	}

@@ -49,15 +49,12 @@ namespace GalriTec.View.ChildWindow
                 cb.Tag = this.languageCodeList[i];//写简称
                 this.wrapSp.Children.Add(cb);
             }
-            // Only files that define ParamInfoPathLang add a name, so this list can be shorter
-            // than the path list and its positions need not line up with it.
+            // One name per path, at the same position; null where the file defines no
+            // ParamInfoPathLang.
             for (int i = 0; i < this.languagePathList.Count; i++)
             {//找语言对应的英文简称
                 ResourceDictionary dict = new ResourceDictionary { Source = new Uri(this.languagePathList[i], UriKind.Absolute) };
-                if (dict.Contains("ParamInfoPathLang"))
-                {
-                    this.languageEnList.Add((string)dict["ParamInfoPathLang"]);
-                }
+                this.languageEnList.Add(dict["ParamInfoPathLang"] as string);
             }
         }
         /// <summary>
@@ -78,6 +75,7 @@ namespace GalriTec.View.ChildWindow
                 List<string> willDeleteCode = new List<string>();//需要改写的语言程序集路径
                 List<string> willDeleteCodeSimple = new List<string>();//将要删除的简称名称列表
                 List<string> willDeletePath = new List<string>();//将要删除的路径列表
+                List<string> willDeleteEn = new List<string>();//将要删除的语言文件夹列表
                 if (this.currLangPath != "")
                 {
                     willDeleteCode.Add(this.currLangPath);//添加当前语言的路径
@@ -93,6 +91,10 @@ namespace GalriTec.View.ChildWindow
                     {//展示给用户看添加的数据
                         willDeleteCodeSimple.Add(cb.Tag.ToString());
                         willDeletePath.Add(this.languagePathList[index]);
+                        if (this.languageEnList[index] != null)
+                        {
+                            willDeleteEn.Add(this.languageEnList[index]);
+                        }
                         showName = showName + cb.Content + "\n";
                     }
                     else
@@ -131,14 +133,14 @@ namespace GalriTec.View.ChildWindow
                     }
                     // Folders are built as File\_<model>\<name> for every model in BasicInit.ini,
                     // and as Help\<name>\.
-                    for (int i = 0; i < this.languageEnList.Count; i++)
+                    for (int i = 0; i < willDeleteEn.Count; i++)
                     {
                         for (int j = 0; j < this.machineCodeList.Count; j++)
                         {
-                            string productFilePath = Environment.CurrentDirectory + "\\File\\_" + machineCodeList[j] + "\\" + this.languageEnList[i];
+                            string productFilePath = Environment.CurrentDirectory + "\\File\\_" + machineCodeList[j] + "\\" + willDeleteEn[i];
                             if (Directory.Exists(productFilePath)) Directory.Delete(productFilePath, true);//删除所有产品的对应语言的文件夹
                         }
-                        string productHelpFilePath = Environment.CurrentDirectory + string.Format("\\Help\\{0}\\", this.languageEnList[i]);
+                        string productHelpFilePath = Environment.CurrentDirectory + string.Format("\\Help\\{0}\\", willDeleteEn[i]);
                         if (Directory.Exists(productHelpFilePath)) Directory.Delete(productHelpFilePath, true);//删除帮助文件夹
                     }
                     // Accepting the restart prompt shuts the app down with MainWindow.isRestart

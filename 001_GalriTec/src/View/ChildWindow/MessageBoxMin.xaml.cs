@@ -14,6 +14,7 @@ namespace GalriTec.View.ChildWindow
         public MessageBoxMin()
         {
             InitializeComponent();
+            MessageBoxMinOpen = true;
             // The event is static, so the handler must be removed again on close or the closed
             // window keeps receiving it.
             MainWindow.MessageBoxMinStateEvent += MainWindow_MessageBoxMinStateEvent;
@@ -37,6 +38,7 @@ namespace GalriTec.View.ChildWindow
         private void MessageBoxWindow_Closd(object sender, EventArgs e)
         {
             MainWindow.MessageBoxMinStateEvent -= MainWindow_MessageBoxMinStateEvent;
+            MessageBoxMinOpen = false;
             Application.Current.MainWindow.Activate();
         }
         private void okBtn_Click(object sender, RoutedEventArgs e)

@@ -739,6 +739,25 @@ namespace GalriTec.View.DockPage
         }
 
         /// <summary>
+        /// The row of initDt that holds a selectable parameter's name, or -1. The name lists hold
+        /// only the selectable rows, so a position in them is not a row of initDt.
+        /// </summary>
+        private int ScopeConfigRowIndex(string name)
+        {
+            if (defaultParamName32.Contains(name))
+            {
+                for (int i = 0; i < initDt.Rows.Count; i++)
+                {
+                    if (initDt.Rows[i][1].ToString() == name)
+                    {
+                        return i;
+                    }
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
         /// 示波可选择的参数名
         /// </summary>
         private void ChannelNameComboBoxInit()
@@ -1182,9 +1201,9 @@ namespace GalriTec.View.DockPage
                                 paramName.Add(nameList[i]);
                                 intervalfixed.Add(isFixeIntervals[i]);
                                 // Decimal places are added only for names found in
-                                // defaultParamName32, read from the "DeciamlPlace" column of the
-                                // row at that index.
-                                int dex = defaultParamName32.IndexOf(nameList[i]);
+                                // defaultParamName32, read from the "DeciamlPlace" column of that
+                                // name's row.
+                                int dex = ScopeConfigRowIndex(nameList[i]);
                                 if (dex != -1)
                                 {
                                     deciPlaceList.Add(Convert.ToInt32(initDt.Rows[dex]["DeciamlPlace"]));
@@ -1591,7 +1610,7 @@ namespace GalriTec.View.DockPage
             if (ch1NameComBo.SelectedValue != null)
             {
                 string str = ch1NameComBo.SelectedValue.ToString();
-                int dex = defaultParamName32.IndexOf(str);
+                int dex = ScopeConfigRowIndex(str);
                 if (dex != -1)
                 {
                     if (histroyModeArray[8] != str)
@@ -1640,7 +1659,7 @@ namespace GalriTec.View.DockPage
             if (ch2NameComBo.SelectedValue != null)
             {
                 string str = ch2NameComBo.SelectedValue.ToString();
-                int dex = defaultParamName32.IndexOf(str);
+                int dex = ScopeConfigRowIndex(str);
                 if (dex != -1)
                 {
                     if (histroyModeArray[9] != str)
@@ -1684,7 +1703,7 @@ namespace GalriTec.View.DockPage
             if (ch3NameComBo.SelectedValue != null)
             {
                 string str = ch3NameComBo.SelectedValue.ToString();
-                int dex = defaultParamName32.IndexOf(str);
+                int dex = ScopeConfigRowIndex(str);
                 if (dex != -1)
                 {
                     if (histroyModeArray[10] != str)
@@ -1728,7 +1747,7 @@ namespace GalriTec.View.DockPage
             if (ch4NameComBo.SelectedValue != null)
             {
                 string str = ch4NameComBo.SelectedValue.ToString();
-                int dex = defaultParamName32.IndexOf(str);
+                int dex = ScopeConfigRowIndex(str);
                 if (dex != -1)
                 {
                     if (histroyModeArray[11] != str)
@@ -2418,7 +2437,7 @@ namespace GalriTec.View.DockPage
                         if (ch1NameComBo.SelectedValue != null)
                         {
                             nameStr = ch1NameComBo.SelectedValue.ToString();
-                            dex = defaultParamName32.IndexOf(nameStr);
+                            dex = ScopeConfigRowIndex(nameStr);
                             initDt.Rows[dex][10] = divCh1Tb.Text;
                             initDt.Rows[dex][11] = biasCh1Tb.Text;
                         }
@@ -2427,7 +2446,7 @@ namespace GalriTec.View.DockPage
                         if (ch2NameComBo.SelectedValue != null)
                         {
                             nameStr = ch2NameComBo.SelectedValue.ToString();
-                            dex = defaultParamName32.IndexOf(nameStr);
+                            dex = ScopeConfigRowIndex(nameStr);
                             initDt.Rows[dex][10] = divCh2Tb.Text;
                             initDt.Rows[dex][11] = biasCh2Tb.Text;
                         }
@@ -2436,7 +2455,7 @@ namespace GalriTec.View.DockPage
                         if (ch3NameComBo.SelectedValue != null)
                         {
                             nameStr = ch3NameComBo.SelectedValue.ToString();
-                            dex = defaultParamName32.IndexOf(nameStr);
+                            dex = ScopeConfigRowIndex(nameStr);
                             initDt.Rows[dex][10] = divCh3Tb.Text;
                             initDt.Rows[dex][11] = biasCh3Tb.Text;
                         }
@@ -2445,7 +2464,7 @@ namespace GalriTec.View.DockPage
                         if (ch4NameComBo.SelectedValue != null)
                         {
                             nameStr = ch4NameComBo.SelectedValue.ToString();
-                            dex = defaultParamName32.IndexOf(nameStr);
+                            dex = ScopeConfigRowIndex(nameStr);
                             initDt.Rows[dex][10] = divCh4Tb.Text;
                             initDt.Rows[dex][11] = biasCh4Tb.Text;
                         }
@@ -2865,7 +2884,7 @@ namespace GalriTec.View.DockPage
             string[] nameStr = new string[] { ch1NameComBo.SelectedValue.ToString(), ch2NameComBo.SelectedValue.ToString(), ch3NameComBo.SelectedValue.ToString(), ch4NameComBo.SelectedValue.ToString() };
             for (int i = 0; i < 4; i++)
             {
-                int dex = defaultParamName32.IndexOf(nameStr[i]);
+                int dex = ScopeConfigRowIndex(nameStr[i]);
                 if (dex != -1)
                 {
                     isIOTrigger[i] = Convert.ToBoolean(initDt.Rows[dex]["IsIOTrigger"]);

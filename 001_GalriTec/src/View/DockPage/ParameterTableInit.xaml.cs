@@ -4640,7 +4640,7 @@ namespace GalriTec.View.DockPage
                     {
                         RegisterAddr = System.Convert.ToUInt16(boolDataTable.Rows[k][addrPoRe].ToString(), 16),  //16进制的寄存器地址转换
                         RegisterNumber = System.Convert.ToUInt16(boolDataTable.Rows[k]["RegisterNum"].ToString()),  //16进制的寄存器地址转换
-                        EditTableName = boolDataTable.Rows[k][addrPoRe].ToString(),
+                        EditTableName = this.DvList[i].Table.TableName,
                         RowIndex = (ushort)value.RowIndex,
                         MultiAxisSlaveAddress = this.AxisSlaveAddress,
                         ModBusModel = CommModel.Read_03,
