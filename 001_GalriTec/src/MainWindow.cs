@@ -839,10 +839,8 @@ namespace GalriTec
         }
         /// <summary>
         /// The language menu's command; its parameter is the chosen file's LanguageCode. Setting
-        /// App.LanguageCode loads that dictionary, so DynamicResource texts follow at once. Tab
-        /// titles and the model name were copied from the dictionary as plain text, so they are
-        /// looked up again (each tab's Frame carries its title key in Tag), and the pages reload
-        /// their language-dependent files through ChangeLanguageEvent.
+        /// App.LanguageCode loads that dictionary, and the pages reload their language-dependent
+        /// files through ChangeLanguageEvent.
         /// </summary>
         private void CommandBinding_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -852,21 +850,6 @@ namespace GalriTec
                 return;
             }
             App.LanguageCode = languageCode;
-            foreach (LayoutDocumentPane pane in new LayoutDocumentPane[] { this.docPanel, this.paramPanel })
-            {
-                foreach (LayoutContent document in pane.Children)
-                {
-                    Frame frame = document.Content as Frame;
-                    if ((frame != null) && (frame.Tag != null))
-                    {
-                        document.Title = base.TryFindResource(frame.Tag.ToString()) as string;
-                    }
-                }
-            }
-            if (OnConnectionToAll)
-            {
-                this.MachineName = base.TryFindResource("Machine" + this.MachineModelNum) as string;
-            }
             if (ChangeLanguageEvent != null)
             {
                 ChangeLanguageEvent(this.RootPath, this.MachineModelNum);

@@ -45,7 +45,7 @@ namespace GalriTec.View.ChildWindow
 
         /// <param name="stationAddress">从站地址</param>
         /// <param name="machineModelNum">当前机型</param>
-        /// <param name="flag">true：窗口显示后立即自动检测连接</param>
+        /// <param name="flag">MainWindow passes false from both of its calls; nothing reads it.</param>
         public SeriportSetWindow(string stationAddress, string machineModelNum, bool flag)
         {
             InitializeComponent();
@@ -55,10 +55,6 @@ namespace GalriTec.View.ChildWindow
             SerialPortInit();
             CommunicationControl.PbBarCallBackEvent += CommunicationControl_PbBarCallBackEvent;
             CommunicationControl.ConnectionResaultViewEvent += CommunicationControl_ConnectionResaultViewEvent;
-            if (flag)
-            {
-                ContentRendered += (sender, e) => connectBtn_Click(null, null);
-            }
         }
 
         /// <summary>
