@@ -1,27 +1,19 @@
-using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
-using System.Text;
+using Config;
 
 namespace GalriTec.InitConfiguration.FileHandle
 {
     /// <summary>
-    /// An INI file bound to one path, read and written through the kernel32 private-profile calls.
+    /// An INI file bound to one path, on 004's IniConfig (the kernel32 private-profile calls).
     /// Sections and keys match without regard to case, as in Windows.
     /// </summary>
     public class IniFileOperatoin
     {
-        private string path;
-
-        [DllImport("kernel32")]
-        private static extern bool WritePrivateProfileString(string section, string key, string val, string filePath);
-
-        [DllImport("kernel32")]
-        private static extern uint GetPrivateProfileString(string section, string key, string defVal, byte[] retVal, int size, string filePath);
+        private IniConfig ini;
 
         public IniFileOperatoin(string path)
         {
-            this.path = path;
+            this.ini = new IniConfig(path);
         }
 
         /// <summary>
@@ -29,11 +21,7 @@ namespace GalriTec.InitConfiguration.FileHandle
         /// </summary>
         public string ReadValueIniFile(string section, string key)
         {
-            byte[] buffer = new byte[1024];
-            GetPrivateProfileString(section, key, "", buffer, buffer.Length, path);
-            // The text ends at the first zero byte; the rest of the buffer stays zero.
-            int length = Array.IndexOf(buffer, (byte)0);
-            return Encoding.Default.GetString(buffer, 0, length < 0 ? buffer.Length : length);
+            return ini.IniReadValue(section, key);
         }
 
         /// <summary>
@@ -41,7 +29,7 @@ namespace GalriTec.InitConfiguration.FileHandle
         /// </summary>
         public void WriteValueIniFle(string section, string key, string value)
         {
-            WritePrivateProfileString(section, key, value, path);
+            ini.InitWriteValue(section, key, value);
         }
 
         /// <summary>
@@ -63,11 +51,11 @@ namespace GalriTec.InitConfiguration.FileHandle
         }
 
         /// <summary>
-        /// 删除整个区域
+        /// 删除整个区域：没有键的写入删除区域
         /// </summary>
         public void DeleteSectionIniFile(string section)
         {
-            WritePrivateProfileString(section, null, null, path);
+            ini.InitWriteValue(section, null, null);
         }
     }
 }
