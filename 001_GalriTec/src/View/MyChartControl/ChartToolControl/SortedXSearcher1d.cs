@@ -37,8 +37,7 @@ namespace GalriTec.View.MyChartControl.ChartToolControl
 
         /// <summary>
         /// Returns the index i with points[i].X &lt;= x &lt;= points[i + 1].X, or Empty when x lies
-        /// outside the points. A previous result is tried first, since the cursor moves little
-        /// between two look-ups.
+        /// outside the points. The cursor read-out passes Empty as the previous result.
         /// </summary>
         public SearchResult1d SearchXBetween(double x, SearchResult1d result)
         {
@@ -46,10 +45,6 @@ namespace GalriTec.View.MyChartControl.ChartToolControl
             if (count < 2 || x < points[0].X || x > points[count - 1].X)
             {
                 return SearchResult1d.Empty;
-            }
-            if (!result.IsEmpty && result.Index < count - 1 && IsBetween(x, result.Index))
-            {
-                return result;
             }
             int low = 0;
             int high = count - 2;
@@ -66,11 +61,6 @@ namespace GalriTec.View.MyChartControl.ChartToolControl
                 }
             }
             return new SearchResult1d(low);
-        }
-
-        private bool IsBetween(double x, int index)
-        {
-            return points[index].X <= x && x <= points[index + 1].X;
         }
     }
 }
