@@ -617,17 +617,17 @@ namespace GalriTec
                             this.wrapSp.Children.Add(multiSp);
                         }
                     }
-                    // The combos are swapped only when the one for the new layout is currently
-                    // Collapsed. openAuthority is cleared so the selection made by
+                    // The combos are swapped only when the one for the new layout is not
+                    // visible. openAuthority is cleared so the selection made by
                     // AuthorityHandler doesn't open the authority dialog.
-                    if ((AxisCount != 0) && (this.mutiAuthorityCombox.Visibility == Visibility.Collapsed))
+                    if ((AxisCount != 0) && (this.mutiAuthorityCombox.Visibility != Visibility.Visible))
                     {
                         this.mutiAuthorityCombox.Visibility = Visibility.Visible;
                         this.authorityCombox.Visibility = Visibility.Hidden;
                         this.openAuthority = false;
                         this.AuthorityHandler((int) currentMainPermission);
                     }
-                    else if ((AxisCount == 0) && (this.authorityCombox.Visibility == Visibility.Collapsed))
+                    else if ((AxisCount == 0) && (this.authorityCombox.Visibility != Visibility.Visible))
                     {
                         this.authorityCombox.Visibility = Visibility.Visible;
                         this.mutiAuthorityCombox.Visibility = Visibility.Hidden;
@@ -643,6 +643,7 @@ namespace GalriTec
                     // Saved so the next start-up picks the matching combo and pages before any
                     // drive answers.
                     Properties.Settings.Default.AxisCountRes = AxisCount;
+                    Properties.Settings.Default.hisMachineNum = num;
                     // Pages are built for one layout, for example ParameterSetPage versus
                     // MutiplyAxisParameterSetPage. A layout change therefore runs their close
                     // handlers directly to notify and drop the page subscribers, then empties both
@@ -1015,7 +1016,7 @@ namespace GalriTec
                             this.initStopTBlock.Visibility = Visibility.Visible;
                         }
                     }
-                    else if (this.initStartTBlock.Visibility == Visibility.Collapsed)
+                    else if (this.initStartTBlock.Visibility != Visibility.Visible)
                     {
                         this.initFIconTBlock.Foreground = Brushes.Green;
                         this.initStartTBlock.Visibility = Visibility.Visible;
@@ -1161,6 +1162,7 @@ namespace GalriTec
                 {
                     if (((StackPanel) this.wrapSp.Children[ii]).Tag.ToString() == salveAddr.ToString())
                     {
+                        this.ServoInitStatus = MutiInitFalg;
                         if (MutiInitFalg)
                         {
                             ((Label) ((StackPanel) this.wrapSp.Children[ii]).Children[2]).Background = Brushes.Green;
@@ -1179,7 +1181,7 @@ namespace GalriTec
                         {
                             ((Label) ((StackPanel) this.wrapSp.Children[ii]).Children[2]).Background = Brushes.Yellow;
                             ((Label) ((StackPanel) this.wrapSp.Children[ii]).Children[2]).Content = (string) base.FindResource("NoEnabledLang");
-                            if (this.initStartTBlock.Visibility == Visibility.Collapsed)
+                            if (this.initStartTBlock.Visibility != Visibility.Visible)
                             {
                                 this.initFIconTBlock.Foreground = Brushes.Green;
                                 this.initStartTBlock.Visibility = Visibility.Visible;

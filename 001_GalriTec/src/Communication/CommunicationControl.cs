@@ -958,14 +958,14 @@ namespace GalriTec.Communication
                 if (ParamSetResaultViewEvent != null)
                 {
 
-                    // The single-axis view receives null values and table name for a servo enable
-                    // reply. Only the command and RowIndex are meaningful there.
+                    // Both parameter views receive null values and table name for a servo enable
+                    // reply, which they ignore.
                     ParamSetResaultViewEvent(null, null, InTimeSendMsg.RowIndex, retList.Cmd);
                 }
 
                 if (MutiplyParamSetResaultViewEvent != null)
                 {
-                    MutiplyParamSetResaultViewEvent(retList.RegisterValue, InTimeSendMsg.paramTableName, InTimeSendMsg.RowIndex, InTimeSendMsg.ModbusMsg.SlaveAddress, retList.Cmd);
+                    MutiplyParamSetResaultViewEvent(null, null, InTimeSendMsg.RowIndex, InTimeSendMsg.ModbusMsg.SlaveAddress, retList.Cmd);
                 }
             }
         }
@@ -1434,6 +1434,7 @@ namespace GalriTec.Communication
         /// </summary>
         public void CustomSerialportConnection(string machineNum, List<string> CustomCommList, ushort slaveAddr)
         {
+            MyReinitialization();
             SlaveAddress = slaveAddr;
 
             MachineModel = machineNum;
