@@ -1256,6 +1256,7 @@ namespace GalriTec
             CommunicationControl.MultiAxisMachineStatusToMainViewEvent += new CommunicationControl.MultiAxisMachineStatusToMainView(this.CommunicationControl_MultiAxisMachineStatusToMainViewEvent);
             CommunicationControl.MutiAxisAuthorityResaultViewEvent += new CommunicationControl.MutiAxisAuthorityResaultView(this.CommunicationControl_MutiAxisAuthorityResaultViewToMainEvent);
             SystemMonitorPage.AddQuickItemToMainEvent += new SystemMonitorPage.AddQuickItemToMain(this.SystemMonitorPage_AddQuickItemToMainEvent);
+            MultiplyAxisSystemMonitorPage.AddQuickItemToMainEvent += new MultiplyAxisSystemMonitorPage.AddQuickItemToMain(this.SystemMonitorPage_AddQuickItemToMainEvent);
             OscilloscopePage.MaxPageHandleEvent += new OscilloscopePage.MaxPageHandle(this.OscilloscopePage_MaxPageHandleEvent);
             OscilloscopePage.OpenParameterPageEvent += new OscilloscopePage.OpenParameterPage(this.OscilloscopePage_OpenParameterPageEvent);
         }

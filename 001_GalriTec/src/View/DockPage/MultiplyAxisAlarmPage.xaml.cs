@@ -314,6 +314,7 @@ namespace GalriTec.View.DockPage
                                     // alarmCodeList[1]["bit0"] and alarmCodeList[1]["bit2"]. A
                                     // block with more registers than config rows throws, and the
                                     // catch then empties the current alarm table.
+                                    List<string> readAlarmList = new List<string>();
                                     for (int i = 0; i < registerValue.Length; i++)
                                     {
                                         for (int j = 0; j < 16; j++)
@@ -347,6 +348,7 @@ namespace GalriTec.View.DockPage
                                                         alaCodeToNums = this.alarmDataTable.Rows[index][1].ToString();
                                                     }
 
+                                                    readAlarmList.Add(alaCodeToNums);
                                                     //防止重复；列表列Num报警编号
                                                     if (!this.currentAlarmArrayList.Contains(alaCodeToNums.ToString()))
                                                     {
@@ -379,8 +381,11 @@ namespace GalriTec.View.DockPage
                                         addr++;
                                     }
 
+                                    // This station's entries, and the ones shared by all axes,
+                                    // now hold only what the registers just read report.
+                                    this.currentAlarmArrayList.RemoveAll(alarmKey => (!alarmKey.Contains("#") || alarmKey.StartsWith(stationAddr + "#")) && !readAlarmList.Contains(alarmKey));
                                     //尝试清除多余报警
-                                    for (int i = 0; i < this.currAlarmDv.Table.Rows.Count; i++)
+                                    for (int i = this.currAlarmDv.Table.Rows.Count - 1; i >= 0; i--)
                                     {
                                         string alaNumRowStr = this.currAlarmDv.Table.Rows[i]["MyLastColumn"].ToString();
                                         if (!this.currentAlarmArrayList.Contains(alaNumRowStr))

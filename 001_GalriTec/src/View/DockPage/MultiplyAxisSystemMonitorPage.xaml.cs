@@ -234,6 +234,7 @@ namespace GalriTec.View.DockPage
         private void Page_Loaded(object sender, RoutedEventArgs e)
         {
             CommunicationControl.GeneralMonResaultViewEvent += CommunicationControl_GeneralMonResaultViewEvent;
+            GalriTec.View.ChildWindow.QuickMonitorWindow.quickMonitorToSystemMonitorEvent += QuickMonitorWindow_quickMonitorToSystemMonitorEvent;
             // The machine number may have changed while the page was away, so the table is rebuilt
             // before the read is started again.
             if (this.machineNum != MainWindow.MachineNumToAll)
@@ -255,6 +256,7 @@ namespace GalriTec.View.DockPage
             // Detaching first stops responses from being written into the table once the page
             // leaves view.
             CommunicationControl.GeneralMonResaultViewEvent -= CommunicationControl_GeneralMonResaultViewEvent;
+            GalriTec.View.ChildWindow.QuickMonitorWindow.quickMonitorToSystemMonitorEvent -= QuickMonitorWindow_quickMonitorToSystemMonitorEvent;
             if (MainWindow.OnConnectionToAll)
             {
                 readAllMonitorValueEvent(null); 
@@ -509,10 +511,22 @@ namespace GalriTec.View.DockPage
         {
             IList currentRowValue = this.GeneralMonitorDataGrid.SelectedItems;
             List<DataRow> drlist = new List<DataRow>();
-            // Passes the underlying table rows, not copies of their values.
+            // The quick monitor takes rows in the file's column order (the address in column 4),
+            // so each selected row is copied by name into that order; the per-axis values stay
+            // behind.
+            DataTable quickTable = new DataTable();
+            foreach (String columnName in this.TableColumnNameArray)
+            {
+                quickTable.Columns.Add(columnName);
+            }
             foreach (DataRowView dr in currentRowValue)
             {
-                drlist.Add(dr.Row);
+                DataRow quickRow = quickTable.NewRow();
+                foreach (String columnName in this.TableColumnNameList.Intersect(this.TableColumnNameArray))
+                {
+                    quickRow[columnName] = dr.Row[columnName];
+                }
+                drlist.Add(quickRow);
             }
             if (drlist.Count != 0)
             {

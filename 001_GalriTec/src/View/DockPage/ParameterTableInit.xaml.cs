@@ -2453,7 +2453,7 @@ namespace GalriTec.View.DockPage
                                             isReadRegisterBits = true;
                                             ParameterMsg paramTemp = new ParameterMsg
                                             {
-                                                ModBusModel = CommModel.Write_06,
+                                                ModBusModel = registerValue.Length == 1 ? CommModel.Write_06 : CommModel.WriteMultiple_10,
                                                 RegisterAddr = (UInt16)addrRegister,
                                                 LastRegisterAddr = (UInt16)addrRegister,
                                                 RowIndex = (UInt16)editValue.RowIndex,
@@ -2468,7 +2468,7 @@ namespace GalriTec.View.DockPage
                                         {
                                             ParameterMsg paramTemp = new ParameterMsg
                                             {
-                                                ModBusModel = CommModel.Write_06,
+                                                ModBusModel = registerValue.Length == 1 ? CommModel.Write_06 : CommModel.WriteMultiple_10,
                                                 RegisterAddr = (UInt16)addrRegister,
                                                 LastRegisterAddr = (UInt16)addrRegister,
                                                 RowIndex = (UInt16)editValue.RowIndex,
@@ -3504,7 +3504,7 @@ namespace GalriTec.View.DockPage
         private void ContrastCloseBtn_Click(object sender, RoutedEventArgs e)
         {
             // Hidden still reserves the panel's fixed height in its Auto row.
-            this.ContrastGrid.Visibility = Visibility.Hidden;
+            this.constrastVisible.VisibleValue = Visibility.Hidden;
         }
 
         #endregion

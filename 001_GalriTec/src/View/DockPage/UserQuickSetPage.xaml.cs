@@ -265,11 +265,8 @@ namespace GalriTec.View.DockPage
             //试运转页面是否打开
             bool b = PilotRunPage.PROpen;
             //文档是否为空
-            if (b == false )
+            if (b == false || pilotRnDoc == null)
             {
-                // Unlike the other items, the outer test uses only PROpen. While PROpen is true,
-                // no document is built even if the field is null, and only the activation steps
-                // below run.
                 if (pilotRnDoc == null)
                 {
                     //初始化文档
@@ -300,9 +297,6 @@ namespace GalriTec.View.DockPage
             // A floating trial run window is found only if PilotRunPage's Tag equals this string.
             FloatWindowActive("pilotRunItemLang");
         }
-        /// <summary>
-        /// Resetting PROpen is required, since it alone gates building a new trial run document.
-        /// </summary>
         private void pilotRnDoc_Closed(object sender, EventArgs e)
         {
             PilotRunPage.PROpen = false;
