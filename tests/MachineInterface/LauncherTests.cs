@@ -54,6 +54,7 @@ namespace Tests.MachineInterface
                 File.Copy(Path.Combine(shipped, name), Path.Combine(folder, name));
             }
             string[] args = Environment.GetCommandLineArgs();
+            string directory = Environment.CurrentDirectory;
             mono_runtime_set_main_args(1, new[] { Path.Combine(folder, "MachineInterface.exe") });
             try
             {
@@ -68,6 +69,7 @@ namespace Tests.MachineInterface
             finally
             {
                 mono_runtime_set_main_args(args.Length, args);
+                Environment.CurrentDirectory = directory;
                 Directory.Delete(folder, true);
             }
         }
@@ -128,18 +130,18 @@ namespace Tests.MachineInterface
         {
             Launcher((folder, form) =>
             {
-                // The group GalriTec's program, here a script that leaves a mark when it runs.
+                // The group GalriTec's program, here a script that notes its path and working directory.
                 string program = Path.Combine(folder, "GalriTec", "GalriTec.exe");
                 string mark = Path.Combine(folder, "started");
                 Directory.CreateDirectory(Path.GetDirectoryName(program));
-                File.WriteAllText(program, "#!/bin/sh\necho \"$0\" > \"" + mark + "\"\n");
+                File.WriteAllText(program, "#!/bin/sh\necho \"$0\" \"$(pwd)\" > \"" + mark + "\"\n");
                 Process.Start("chmod", "+x \"" + program + "\"").WaitForExit();
                 ((Button)form.Controls["buttonStart"]).PerformClick();
                 for (int i = 0; i < 200 && !(File.Exists(mark) && new FileInfo(mark).Length > 0); i++)
                 {
                     System.Threading.Thread.Sleep(50);
                 }
-                Assert.Equal(program, File.ReadAllText(mark).Trim());
+                Assert.Equal(program + " " + Path.GetDirectoryName(program), File.ReadAllText(mark).Trim());
                 Assert.True(form.IsDisposed);
             });
         }

@@ -84,6 +84,8 @@ namespace MachineInterface.Control
         {
             bool suc = false;
             string name = GetStartMachineNameEvent();
+            // The program reads its files from the working directory, which it inherits: its own folder.
+            Environment.CurrentDirectory = System.IO.Path.GetDirectoryName(name);
             WinExec(name, 1);
             suc = true;
             return suc;
