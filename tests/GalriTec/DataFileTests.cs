@@ -51,6 +51,13 @@ namespace Tests.GalriTec
             return set;
         }
 
+        /// <summary>A scope channel's scale rule as ch1DimenCom_SelectionChanged takes it: * / + or -
+        /// and a number; anything else warns and falls back.</summary>
+        static void AssertScaleRule(string rule)
+        {
+            Assert.True(rule != "" && "*/+-".IndexOf(rule[0]) >= 0 && double.TryParse(rule.Substring(1), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out _), rule);
+        }
+
         [Fact]
         public void ShippedTablesHoldWhatThePagesRead()
         {
@@ -101,14 +108,17 @@ namespace Tests.GalriTec
                         Convert.ToBoolean(row[8]);
                     }
                     // Oscilloscope: every row selectable (the page indexes rows by name order),
-                    // byte channel codes, and the fields it takes by name.
+                    // byte channel codes, the fields it takes by name, and a scale rule that
+                    // turns the raw value into one with the row's decimals.
                     DataTable scope = Table(model, folder, "ScopeConfig").Tables[0];
                     foreach (DataRow row in scope.Rows)
                     {
                         Assert.True(Convert.ToBoolean(row[6]));
                         Convert.ToByte(row[4]);
                         Convert.ToDouble(row[7], CultureInfo.InvariantCulture);
-                        Convert.ToInt32(row["DeciamlPlace"]);
+                        int decimals = Convert.ToInt32(row["DeciamlPlace"]);
+                        AssertScaleRule(row[5].ToString());
+                        Assert.Equal(decimals == 0 ? "*1" : "/" + Math.Pow(10, decimals), row[5].ToString());
                         Convert.ToBoolean(row["isNegative"]);
                         Convert.ToBoolean(row["IsIOTrigger"]);
                     }
@@ -159,7 +169,9 @@ namespace Tests.GalriTec
             Assert.Equal(0, Convert.ToInt32(scope.ReadValueIniFile("BasicConfig", "ReadPointNum")) % 5);
             foreach (string key in new[] { "TriChSelect", "TriCoSelect", "TriLevelSelect", "TriPreSelect" })
                 Convert.ToDouble(scope.ReadValueIniFile("TriggerModeDefault", key), CultureInfo.InvariantCulture);
-            Assert.NotEmpty(scope.GetUnKnowStringValueList("AllDimension", "dimension"));
+            List<string> scaleRules = scope.GetUnKnowStringValueList("AllDimension", "dimension");
+            Assert.NotEmpty(scaleRules);
+            scaleRules.ForEach(AssertScaleRule);
             List<string> rates = scope.GetUnKnowStringValueList("SamFrequencyConfig", "SamFrequency");
             List<string> codes = scope.GetUnKnowStringValueList("SamFrequencyModBus", "FreModBusValue");
             Assert.NotEmpty(rates);
