@@ -218,9 +218,9 @@ namespace GalriTec.BasicCommunication
         /// <param name="registersValue">写入的数组</param>
         public void WriteMultipleRegisters_10(ushort machineAddress, ushort startAddress, ushort registersNumber, ushort[] registersValue)
         {
-            // The scratch buffer has 132 bytes, so at most 61 registers fit (9 + 122 = 131 bytes).
-            // registersValue must hold registersNumber values.
-            byte[] data = new byte[132];
+            // The scratch buffer holds the whole 9 + 2n byte frame. registersValue must hold
+            // registersNumber values.
+            byte[] data = new byte[9 + 2 * registersNumber];
             ushort crc;
             ushort byteNumber = (ushort)(2 * registersNumber);    //计算数据段的字节数
             functionCodeAddress = startAddress;     //查看通信数据使用
@@ -230,7 +230,7 @@ namespace GalriTec.BasicCommunication
             data[3] = (byte)(startAddress & 0xFF);
             data[4] = (byte)(registersNumber >> 8);
             data[5] = (byte)(registersNumber & 0xFF);
-            // A single byte, at most 122 for 61 registers.
+            // A single byte, at most 246 for 123 registers.
             data[6] = (byte)(byteNumber & 0xFF);
 
             for (int i = 0; i < registersNumber; i++)
@@ -403,10 +403,11 @@ namespace GalriTec.BasicCommunication
                     sendBuff[1] = (byte)cmd;
                     sendBuff[2] = (byte)(dataAddr >> 8);
                     sendBuff[3] = (byte)dataAddr;
-                    sendBuff[4] = (byte)((2 * dataNum) >> 8);
-                    sendBuff[5] = (byte)((2 * dataNum) & 0xFF);
-                    int i = 6;
-                    int j = 7;
+                    sendBuff[4] = (byte)(dataNum >> 8);
+                    sendBuff[5] = (byte)dataNum;
+                    sendBuff[6] = (byte)((2 * dataNum) & 0xFF);
+                    int i = 7;
+                    int j = 8;
                     for (int k = 0; k < dataNum; k++)
                     {
                         sendBuff[i + 2 * k] = (byte)(dataBuff[k] >> 8);
@@ -468,14 +469,14 @@ namespace GalriTec.BasicCommunication
                             break;
                         case CommModel.Write_06:
                             registersNumber = 1;
-                            machineAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            functionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             // registersValue must hold at least one element if it was replaced
                             // through ReturnRegistersValue.
                             registersValue[0] = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             break;
                         case CommModel.WriteMultiple_10:
                             registersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
-                            machineAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            functionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
                     }
                 }
@@ -513,7 +514,7 @@ namespace GalriTec.BasicCommunication
                 {
                     machineAddress = serialbuff[0];
                     // An 03 reply has no start address, so the one recorded by the last builder
-                    // call is used. A 10 reply replaces it below with its echoed address.
+                    // call is used. A 06 or 10 reply replaces it below with its echoed address.
                     ReturnFunctionCoderAddress = functionCodeAddress;
                     cmd = (CommModel)serialbuff[1];
 
@@ -528,7 +529,7 @@ namespace GalriTec.BasicCommunication
                             break;
                         case CommModel.Write_06:
                             registersNumber = 1;
-                            machineAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             registersValue[0] = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             break;
                         case CommModel.WriteMultiple_10:
@@ -582,7 +583,7 @@ namespace GalriTec.BasicCommunication
                         break;
                     case CommModel.Write_06:
                         registersNumber = 1;
-                        machineAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                        ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                         registersValue[0] = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                         break;
                     case CommModel.WriteMultiple_10:
