@@ -69,7 +69,7 @@ namespace GalriTec.BasicCommunication
                             break;
                         case CommModel.Write_06:
                             modbusMessage.RegistersNumber = 1;
-                            modbusMessage.SlaveAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            modbusMessage.RegisterAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             registerValue = new ushort[1];
                             registerValue[0] = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             modbusMessage.RegisterValue = registerValue;
@@ -78,7 +78,7 @@ namespace GalriTec.BasicCommunication
                             // A 10 reply echoes the register count in bytes 4 and 5. It carries no
                             // values, so RegisterValue stays empty.
                             modbusMessage.RegistersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
-                            modbusMessage.SlaveAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            modbusMessage.RegisterAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
                     }
                 }
@@ -133,13 +133,14 @@ namespace GalriTec.BasicCommunication
                             break;
                         case CommModel.Write_06:
                             modbusMessage.RegistersNumber = 1;
-                            modbusMessage.SlaveAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            modbusMessage.RegisterAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             registerValue = new ushort[1];
                             registerValue[0] = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             modbusMessage.RegisterValue = registerValue;
                             break;
                         case CommModel.WriteMultiple_10:
                             modbusMessage.RegistersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
+                            modbusMessage.RegisterAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
                     }
                 }
@@ -207,6 +208,10 @@ namespace GalriTec.BasicCommunication
                 }
 
             }
+            else
+            {
+                modbusMessage.ErrorCode = ModbusError.ExceptionCrc;
+            }
             return modbusMessage;
         }
 
@@ -252,6 +257,10 @@ namespace GalriTec.BasicCommunication
                     }
                 }
 
+            }
+            else
+            {
+                modbusMessage.ErrorCode = ModbusError.ExceptionCrc;
             }
             return modbusMessage;
         }
