@@ -91,10 +91,11 @@ namespace GalriTec.BasicCommunication
                     sendBuff[1] = (byte)list.Cmd;
                     sendBuff[2] = (byte)(list.RegisterAddress >> 8);
                     sendBuff[3] = (byte)list.RegisterAddress;
-                    sendBuff[4] = (byte)((2 * list.RegistersNumber) >> 8);
-                    sendBuff[5] = (byte)((2 * list.RegistersNumber) & 0xFF);
-                    int i = 6;
-                    int j = 7;
+                    sendBuff[4] = (byte)(list.RegistersNumber >> 8);
+                    sendBuff[5] = (byte)(list.RegistersNumber & 0xFF);
+                    sendBuff[6] = (byte)((2 * list.RegistersNumber) & 0xFF);
+                    int i = 7;
+                    int j = 8;
                     for (int k = 0; k < list.RegistersNumber; k++)
                     {
                         sendBuff[i + 2 * k] = (byte)(list.RegisterValue[k] >> 8);
@@ -246,10 +247,9 @@ namespace GalriTec.BasicCommunication
         /// <param name="registersValue">数据缓存</param>
         public byte[] WriteMultipleRegisters_10(ushort machineAddress, ushort startAddress, ushort registersNumber, ushort[] registersValue)
         {
-            // The scratch buffer has 132 bytes and a frame is 9 + 2n bytes, so registersNumber may
-            // be at most 61 (9 + 122 = 131). With 62, the CRC high byte lands at index 132 and
-            // throws. registersValue must hold at least registersNumber values.
-            byte[] sendBuff = new byte[132];
+            // The scratch buffer holds the whole 9 + 2n byte frame. registersValue must hold at
+            // least registersNumber values.
+            byte[] sendBuff = new byte[9 + 2 * registersNumber];
             ushort crc;
             ushort byteNumber = (ushort)(2 * registersNumber);    //计算数据段的字节数
             byte[] sendBuff_10;
@@ -263,8 +263,8 @@ namespace GalriTec.BasicCommunication
             sendBuff[3] = (byte)(startAddress & 0xFF);
             sendBuff[4] = (byte)(registersNumber >> 8);
             sendBuff[5] = (byte)(registersNumber & 0xFF);
-            // The byte count takes a single byte. With at most 61 registers it is at most 122, so
-            // the mask drops nothing.
+            // The byte count takes a single byte. With at most 123 registers it is at most 246,
+            // so the mask drops nothing.
             sendBuff[6] = (byte)(byteNumber & 0xFF);
 
             for (int i = 0; i < registersNumber; i++)
@@ -296,9 +296,8 @@ namespace GalriTec.BasicCommunication
         /// <param name="list">发送的Modbus消息</param>
         public byte[] WriteMultipleRegisters_10(ModbusMssage list)
         {
-            // The same limits as the overload above apply: at most 61 registers, and RegisterValue
-            // must hold RegistersNumber elements.
-            byte[] sendBuff = new byte[132];
+            // As in the overload above, RegisterValue must hold RegistersNumber elements.
+            byte[] sendBuff = new byte[9 + 2 * list.RegistersNumber];
             ushort crc;
             ushort byteNumber = (ushort)(2 * list.RegistersNumber);    //计算数据段的字节数
             byte[] sendBuff_10;
