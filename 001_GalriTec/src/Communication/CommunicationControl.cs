@@ -935,7 +935,7 @@ namespace GalriTec.Communication
                 {
                     if (machineStatus.Length > 0)
                     {
-                        if (MachineStatusToMainViewEvent != null)
+                        if (MultiAxisMachineStatusToMainViewEvent != null)
                         {
                             MultiAxisMachineStatusToMainViewEvent(machineStatus, InTimeSendMsg.ModbusMsg.RegisterAddress, InTimeSendMsg.ModbusMsg.SlaveAddress);
                         }
@@ -1532,7 +1532,10 @@ namespace GalriTec.Communication
             // Dropping the current list also clears SendFailedFlag, so any retry in progress is
             // abandoned.
             station.ClearSendList();
-            MainQueueList.Clear();
+            lock (MainQueueList)
+            {
+                MainQueueList.Clear();
+            }
             SendFailedFlag = false;
         }
         /// <summary>
@@ -1583,39 +1586,45 @@ namespace GalriTec.Communication
                         repetitionCount = 0;
                         TransmitMessage sendMsg = null;
                         //1、端口发送数据
-                        if (MainQueueList.Count == 0)
+                        lock (MainQueueList)
                         {
-                            List<TransmitMessage> Msglist = station.GetQuickSendData();
-                            if (Msglist != null)
+                            if (MainQueueList.Count == 0)
                             {
-                                MainQueueList.AddRange(Msglist);
-                            }
-                        }
-                        else
-                        {
-                            sendMsg = MainQueueList[0];
-                            if (sendMsg != null)
-                            {
-                                // A connection probe is left at the head of MainQueueList, so it
-                                // is sent again on every pass until something clears the list.
-                                // ConnectionCheckMessage does this through MyReinitialization once
-                                // the drive answers.
-                                if (sendMsg.FunctionType == FunctionTyped.AutoConnection)
+                                List<TransmitMessage> Msglist = station.GetQuickSendData();
+                                if (Msglist != null)
                                 {
-                                    oldsendMsg = sendMsg;
+                                    MainQueueList.AddRange(Msglist);
+                                }
+                            }
+                            else
+                            {
+                                sendMsg = MainQueueList[0];
+                                if (sendMsg != null)
+                                {
+                                    // A connection probe is left at the head of MainQueueList, so it
+                                    // is sent again on every pass until something clears the list.
+                                    // ConnectionCheckMessage does this through MyReinitialization once
+                                    // the drive answers.
+                                    if (sendMsg.FunctionType == FunctionTyped.AutoConnection)
+                                    {
+                                        oldsendMsg = sendMsg;
+                                    }
+                                    else
+                                    {
+                                        MainQueueList.RemoveAt(0);
+                                        oldsendMsg = sendMsg;
+                                    }
                                 }
                                 else
                                 {
                                     MainQueueList.RemoveAt(0);
-                                    oldsendMsg = sendMsg;
+                                    continue;
                                 }
-                                Commumication(oldsendMsg);
                             }
-                            else
-                            {
-                                MainQueueList.RemoveAt(0);
-                                continue;
-                            }
+                        }
+                        if (sendMsg != null)
+                        {
+                            Commumication(oldsendMsg);
                         }
                     }
                     else
