@@ -56,8 +56,12 @@ namespace GalriTec.InitConfiguration.FileHandle
                     DataTable dt = new DataTable();
                     ISheet sheet = NpoiWorkbook.GetSheetAt(i);
                     dt.TableName = sheet.SheetName;
-                    // A sheet with no row 0 throws here, and the whole read then returns null.
+                    // A sheet with no row 0 is skipped.
                     IRow headerRow = sheet.GetRow(0);
+                    if (headerRow == null)
+                    {
+                        continue;
+                    }
                     int colCount = headerRow.LastCellNum;
                     for (int j = 0; j < colCount; j++)
                     {
@@ -434,7 +438,7 @@ namespace GalriTec.InitConfiguration.FileHandle
                     }
 
                 }
-                using (var file = System.IO.File.OpenWrite(savePath))
+                using (var file = System.IO.File.Create(savePath))
                 {
                     workbook.Write(file);
                     file.Close();
