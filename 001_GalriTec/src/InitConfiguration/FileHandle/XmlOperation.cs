@@ -305,9 +305,6 @@ namespace GalriTec.InitConfiguration.FileHandle
             rootNodeAttributeDic.Clear();
             try
             {
-                //创建流文件
-                FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-
                 //创建xml文档
                 XmlDocument xd = new XmlDocument();
                 // External DTDs and entities are not fetched while loading.
@@ -316,7 +313,10 @@ namespace GalriTec.InitConfiguration.FileHandle
                 //创建节点用于缓存
                 XmlNode xncTemp = null;
 
-                xd.Load(fs);  //加载文档
+                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+                {
+                    xd.Load(fs);  //加载文档
+                }
 
                 XmlNode xn = xd.DocumentElement;      //获得根节点
 
@@ -392,8 +392,6 @@ namespace GalriTec.InitConfiguration.FileHandle
                     // throw, and the read goes to the catch.
                     ds.Tables[i].TableName = xncTemp.Name;    //告诉系统用哪个元素值作为表名
                 }
-
-                fs.Close();
 
                 return ds;
             }
@@ -489,8 +487,10 @@ namespace GalriTec.InitConfiguration.FileHandle
 
                 XmlDocument xd = new XmlDocument();
                 xd.XmlResolver = null;
-                FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-                xd.Load(fs);
+                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+                {
+                    xd.Load(fs);
+                }
 
                 theReader = new System.IO.StringReader(xd.InnerXml);
                 theReader2 = new System.Xml.XmlTextReader(theReader);
