@@ -433,7 +433,7 @@ namespace GalriTec.View.ChildWindow
                                         $"{ blcokStr[2]}" + "    " + $"{ blcokStr[1]}" + "    " + $"{blcokStr[0]}";
                                 QuickMonitorDv.Table.Rows[index][1] = uvw;
                             }
-                            else if ((unit != null) && (unit != " "))
+                            else if (!string.IsNullOrWhiteSpace(unit))
                             {
                                 if (unit == "0")
                                 { QuickMonitorDv.Table.Rows[index][1] = value.ToString(); }
@@ -483,6 +483,7 @@ namespace GalriTec.View.ChildWindow
         {
             // An address already in the list is skipped. Rows are added by ItemArray, so their
             // column order must match the table.
+            if (QuickMonitorDv.Table == null) { return; }
             foreach (System.Data.DataRow dr in addDataRowS)
             {
                 UInt16 addressAdd = Convert.ToUInt16(dr[4].ToString(), 16);
@@ -730,7 +731,7 @@ namespace GalriTec.View.ChildWindow
             // language.
             string saveResult = Application.Current.TryFindResource("SaveSuccessLang") as string;
             string saveCustomViewTitle = Application.Current.TryFindResource("SaveQuickMonLang") as string;
-            if (QuickMonitorDv.Table.Columns.Count != 0)
+            if (QuickMonitorDv.Table != null && QuickMonitorDv.Table.Columns.Count != 0)
             {
                 bool result = false;
                 string savePath = "";
