@@ -271,12 +271,13 @@ namespace GalriTec.View.ChildWindow
             bool setResult = true;
             bool setSucc = false;
             bool setSucc2 = false;
+            bool folderCreated = false;
             string savePath = "";
             string productCode = maCodeTBox.Text;
             string productName = maNameTBox.Text;
             try
             {
-                if (maCodeTBox.Text != null && maNameTBox.Text != null)
+                if (!string.IsNullOrEmpty(maCodeTBox.Text) && !string.IsNullOrEmpty(maNameTBox.Text))
                 {
                     // OK requires every language to have a non-empty name and slots 0–3 loaded.
                     // WarnInformation and BasicConfig are not checked.
@@ -306,6 +307,10 @@ namespace GalriTec.View.ChildWindow
                         }
                     }
                 }
+                else
+                {
+                    setResult = false;
+                }
                 if (!setResult)
                 {
                     viewHandler.WarningWindowOpen("AddProductFailedLang");
@@ -323,10 +328,11 @@ namespace GalriTec.View.ChildWindow
                         List<string> fileSavePath = new List<string>();
                         savePath = Environment.CurrentDirectory + "\\File\\_" + maCodeTBox.Text;
                         // If this folder already exists, nothing is written and setSucc1 stays
-                        // false. The failure branch below then deletes the folder.
+                        // false. The failure branch below then leaves the folder in place.
                         if (!System.IO.Directory.Exists(savePath))
                         {
                             System.IO.Directory.CreateDirectory(savePath);
+                            folderCreated = true;
                             XmlOperation xmlOperation = new XmlOperation();
                             for (int j = 0; j < langNameEnVersionList.Count; j++)
                             {
@@ -425,9 +431,9 @@ namespace GalriTec.View.ChildWindow
             {
                 IniFileOperatoin iniFileOperatoin = new IniFileOperatoin(Environment.CurrentDirectory + "\\Init\\Config\\BasicInit.ini");
                 IniFileOperatoin iniFileOperatoin2 = new IniFileOperatoin(Environment.CurrentDirectory + "\\Init\\Config\\ScopeInit.ini");
-                // Only the model folder is removed. Entries already written to BasicInit.ini,
+                // Only a model folder created here is removed. Entries already written to BasicInit.ini,
                 // ScopeInit.ini or the language files are not undone.
-                if (System.IO.Directory.Exists(savePath))
+                if (folderCreated && System.IO.Directory.Exists(savePath))
                 {
                     System.IO.Directory.Delete(savePath, true);
                 }
