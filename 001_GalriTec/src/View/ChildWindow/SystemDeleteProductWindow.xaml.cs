@@ -130,11 +130,11 @@ namespace GalriTec.View.ChildWindow
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any failure shows a reminder and closes the dialog; steps already done are not
+                // Any failure shows the error and closes the dialog; steps already done are not
                 // undone.
-                viewHandler.ReminderWindow("ProductDeleteSuccLang");
+                viewHandler.WarnWindowOpen(ex.Message);
                 this.Close();
             }
         }
