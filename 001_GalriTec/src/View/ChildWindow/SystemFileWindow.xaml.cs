@@ -51,7 +51,7 @@ namespace GalriTec.View.ChildWindow
                         for (int j = 0; j < machineCodeList.Count; j++)
                         {
                             //获取文件夹路径
-                            for (int k = 0; k < 5; k++)
+                            for (int k = 0; k < setNameArr.Length; k++)
                             {
                                 // Reads File\_<code>\<langFolder>\<Kind>_<code>_<langFolder>.xml,
                                 // the layout SystemAddProductWindow saves. Missing, unreadable or
