@@ -117,6 +117,7 @@ namespace GalriTec.View.DockPage
                     // On a model change, the views are reinitialised and history visibility is
                     // re-read for the new number.
                     machineNum = number;
+                    sourcePathArray = GetAlarmFilePath(machineNum);
                     AlarmInfoInit();
                     HisAlarmViewVisiblity();
                 }

@@ -169,6 +169,7 @@ namespace GalriTec.View.DockPage
                 if (number != machineNum)
                 {
                     machineNum = number;
+                    sourcePathArray = GetAlarmFilePath(machineNum);
                     AlarmInfoInit();
                     HisAlarmViewVisiblity();
                 }
