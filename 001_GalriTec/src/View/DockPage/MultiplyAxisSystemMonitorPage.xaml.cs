@@ -287,6 +287,8 @@ namespace GalriTec.View.DockPage
             {
                 if (machineNum != num)
                 {
+                    machineNum = num;
+                    sourcePath = GetFilePath(num);
                     GeneralMonitorToDt();
                 }
                 if (this.IsLoaded)
@@ -426,12 +428,11 @@ namespace GalriTec.View.DockPage
                             }
                             else
                             {
-                                // A DecimalColumn of "0" shows the whole number. A single space
+                                // A DecimalColumn of "0" shows the whole number. A blank value
                                 // leaves the cell unchanged. Any other value must parse as a
-                                // number: raw 1234 with 2 shows "12.34". An empty string fails to
-                                // convert, and the catch drops the rest of the response.
+                                // number: raw 1234 with 2 shows "12.34".
                                 string decimalValue = this.GeneralMonDv.Table.Rows[currentRowIndex]["DecimalColumn"].ToString();
-                                if (decimalValue != null && decimalValue != " ")
+                                if (!string.IsNullOrWhiteSpace(decimalValue))
                                 {
                                     if (decimalValue == "0")
                                     {
