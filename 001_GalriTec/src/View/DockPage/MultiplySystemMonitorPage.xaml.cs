@@ -129,6 +129,7 @@ namespace GalriTec.View.DockPage
                         DataTable systemMonitorDt = ds.Tables[0].Copy();
 
                         monitorMsgList.Clear();
+                        addressRowIndexDic.Clear();
                         // 显示监控全部参数
 
                         // 指定列名
@@ -319,6 +320,8 @@ namespace GalriTec.View.DockPage
             {
                 if (machineNum != num)
                 {
+                    machineNum = num;
+                    sourcePath = GetFilePath(num);
                     GeneralMonitorToDt();
                 }
                 if (this.IsLoaded)
@@ -540,7 +543,7 @@ namespace GalriTec.View.DockPage
                                 }
                                 GeneralMonDv.Table.Rows[counter][tempIndex] = doString.ToString();
                             }
-                            else if (decimalNum != null && decimalNum != " ")
+                            else if (!string.IsNullOrWhiteSpace(decimalNum))
                             {
                                 if (decimalNum == "0")
                                 {
