@@ -334,6 +334,7 @@ namespace GalriTec.View.DockPage
                     // which returns the page to the idle state checked by the buttons.
                     if (ParameterTableInit.currentPbBar == ParameterTableInit.allPbBar)
                     {
+                        var finishedTotal = ParameterTableInit.allPbBar;
                         InitParam();
                         ReWrReasultLb.Foreground = Brushes.Green;
 
@@ -351,7 +352,7 @@ namespace GalriTec.View.DockPage
                         }
 
                         //写入成功
-                        if (Cmd == CommModel.Write_06 && ParameterTableInit.allPbBar > 1)
+                        if (Cmd == CommModel.Write_06 && finishedTotal > 1)
                         {
                             if (operatorMode == MutiAxisOpMode.WriteAllParameter)
                             {
