@@ -227,6 +227,7 @@ namespace GalriTec.View.DockPage
                 defaultParamName16.Clear();
                 GetInitDataTable();
                 ChannelNameComboBoxInit();
+                GetQuickSetChannelName();
                 ChannelSetValueInit();
                 // Selecting the slot 2 names runs each channel's SelectionChanged handler. A
                 // failure anywhere in this reload is swallowed.
@@ -336,6 +337,8 @@ namespace GalriTec.View.DockPage
                 CommunicationControl.ConnectSuccessToPageEvent -= new CommunicationControl.ConnectSuccessToPage(MainWindow_ConnectSuccessToScopeEvent);
                 MainWindow.ChangeLanguageEvent -= new MainWindow.ChangeLaguage(MainToScope_ChangeLanguageEvent);
                 MainWindow.MainViewAuthorityEvent -= new MainWindow.ChangeParameterTable(MainWindow_AuthorityToScopeEvent);
+                MainWindow.CloseScopePageEvent -= new MainWindow.CloseScopePage(MainWindow_CloseScopePageEvent);
+                MainWindow.ScopeRederRenderedEvent -= new MainWindow.ScopeRederRendered(MainWindow_ScopeRederRenderedEvent);
                 chart.UnBindingHandler();
             }
         }
@@ -3197,7 +3200,7 @@ namespace GalriTec.View.DockPage
                                         xValueIndexMax = xValueIndexMin;
                                         xValueIndexMin = tmpIndex;
                                     }
-                                    rangeValue = cursorPointRes[j][1].Skip(xValueIndexMin).Take(xValueIndexMax - xValueIndexMin + 1).ToList();
+                                    rangeValue = cursorPointRes[j][1].Skip(Math.Max(yValueIndexMin, 0) + xValueIndexMin).Take(xValueIndexMax - xValueIndexMin + 1).ToList();
                                 }
                                 else
                                 {
