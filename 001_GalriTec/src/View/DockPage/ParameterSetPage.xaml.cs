@@ -722,6 +722,10 @@ namespace GalriTec.View.DockPage
             // The tree yields strings for the plain and custom group lists, and
             // ParameterTableNames under the super permission. The header items give other types
             // and are ignored.
+            if (ParaTreeView.SelectedValue == null)
+            {
+                return;
+            }
             if (ParaTreeView.SelectedValue.GetType() == typeof(string))
             {
                 if (ParaTreeView.SelectedValue != null)
@@ -1750,7 +1754,7 @@ namespace GalriTec.View.DockPage
                             }
                             if (paramList.Count != 0 && paramList[paramList.Count - 1].RegisterAddr == 0x8017)
                             {
-                                pCustomIndex = paramList.Count - 1;
+                                pCustomIndex = allParamList.Count + paramList.Count - 1;
                             }
                             allParamList.AddRange(paramList);
                             errorIndexList.AddRange(errorCheckedIndex);
@@ -2156,16 +2160,16 @@ namespace GalriTec.View.DockPage
                 switch (MainWindow.currentMainPermission)
                 {
                     case ParameterPermission.FirstPermission:
-                        superAuthVisible.VisibleValue = Visibility.Visible;
-                        ParamGroupNameTView.ItemContainerStyle = this.TryFindResource("paraTableItemStyle") as Style;
+                        this.SaveSuperAuthorityChange();
+                        superAuthVisible.VisibleValue = Visibility.Collapsed;
                         break;
                     case ParameterPermission.SecondPermission:
                         this.SaveSuperAuthorityChange();
                         superAuthVisible.VisibleValue = Visibility.Collapsed;
                         break;
                     case ParameterPermission.SuperPermission:
-                        this.SaveSuperAuthorityChange();
-                        superAuthVisible.VisibleValue = Visibility.Collapsed;
+                        superAuthVisible.VisibleValue = Visibility.Visible;
+                        ParamGroupNameTView.ItemContainerStyle = this.TryFindResource("paraTableItemStyle") as Style;
                         break;
                     case ParameterPermission.ZeroPermission:
                         break;
@@ -3582,8 +3586,8 @@ namespace GalriTec.View.DockPage
                 // built-in groups.
                 if (RefreshValue)
                 {
-                    RefreshValue = false;
                     SaveSuperAuthorityChange();
+                    RefreshValue = false;
                 }
                 System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
                 var str = System.Windows.Application.Current.TryFindResource("OpenFileLang") as string;
@@ -3813,9 +3817,11 @@ namespace GalriTec.View.DockPage
                 XmlOperation xmlHandler = new XmlOperation();
                 xmlHandler.XmlPath = path;
                 SaveJudge = xmlHandler.XmlWriteForDataSet(saveParamSet, num);
-                ParamSaveModelWindow.MachineSaveReasult = "true";
-                RefreshValue = false;
-                SaveJudge = true;
+                if (SaveJudge)
+                {
+                    ParamSaveModelWindow.MachineSaveReasult = "true";
+                    RefreshValue = false;
+                }
             }
             ViewHandler handler = new ViewHandler();
             if (SaveJudge)

@@ -1086,6 +1086,10 @@ namespace GalriTec.View.DockPage
             // level, and a ParameterTableNames in super mode. For the two root nodes it is the
             // TreeViewItem itself, and those return early.
             String tableName = "";
+            if (this.ParaTreeView.SelectedValue == null)
+            {
+                return;
+            }
             if (this.ParaTreeView.SelectedValue.GetType() == typeof(String))
             {
                 if (this.ParaTreeView.SelectedValue != null)
@@ -4665,8 +4669,8 @@ namespace GalriTec.View.DockPage
             //如果配置等级为1或0,且允许被保存
             if (this.RefreshValue)
             {
-                this.RefreshValue = false;//刷新权限之前保存
                 this.SaveSuperAuthorityChange();
+                this.RefreshValue = false;//刷新权限之前保存
             }
             //强制编辑框为可视（导入情况下是将所欲参数进行编辑操作）
             this.editComBoBoxShow = false;
@@ -4909,10 +4913,12 @@ namespace GalriTec.View.DockPage
                     XmlPath = newpath   //和XmlWriteForDataSet函数重复
                 };
                 flag = xmlOperation.XmlWriteForDataSet(ds, num);
-                ParamSaveModelWindow.MachineSaveReasult = "true";
-                //保存成功后按保存键成功提示
-                RefreshValue = false;//不再修改参数
-                flag = true;
+                if (flag)
+                {
+                    ParamSaveModelWindow.MachineSaveReasult = "true";
+                    //保存成功后按保存键成功提示
+                    RefreshValue = false;//不再修改参数
+                }
             }
             ViewHandler viewHandle = new ViewHandler();
             if (flag)
