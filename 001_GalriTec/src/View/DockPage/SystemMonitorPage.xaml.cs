@@ -128,6 +128,8 @@ namespace GalriTec.View.DockPage
             {
                 if (machineNum != num)
                 {
+                    machineNum = num;
+                    sourcePath = GetFilePath(num);
                     GeneralMonitorToDt();
                 }
                 // Reads are requested only while the page is shown.
@@ -267,8 +269,8 @@ namespace GalriTec.View.DockPage
                             }
                             #endregion
 
-                            // Column 7 holds the number of decimal places. A single space means
-                            // the row is left unchanged.
+                            // Column 7 holds the number of decimal places. Blank or a single space
+                            // means the row is left unchanged.
                             string decimals = GeneralMonDv.Table.Rows[row][7].ToString();
                             // 0x84D and 0x84E are the same addresses as 2125/2126 in
                             // GeneralMonitorToDt. When p29Value is 0, each value is written into
@@ -365,7 +367,7 @@ namespace GalriTec.View.DockPage
 
                                 GeneralMonDv.Table.Rows[row][1] = resutlState;
                             }
-                            else if (decimals != null && decimals != " ")
+                            else if (!string.IsNullOrWhiteSpace(decimals))
                             {
                                 // A value of "0" shows the raw integer.
                                 if (decimals == "0")
@@ -462,6 +464,7 @@ namespace GalriTec.View.DockPage
                         System.Data.DataTable dt = muiltySourceDS.Tables[0].Copy();
                         #region 读取xml结果赋值
                         monitorMsgList.Clear();
+                        addressRowIndexDic.Clear();
 
                         // The first five columns are renamed. A table with fewer than five columns
                         // throws and ends in the warning.
