@@ -306,9 +306,8 @@ namespace GalriTec.View.MyChartControl
             deciamlPlace = null;
             MainPanelPosition = -1;
             timeList.Clear();
-            // isFixedInterval is the list object handed to PanelLineInit, not a copy, so this
-            // Clear also empties that caller's list.
-            isFixedInterval.Clear();
+            // A new list is used so the list object handed to PanelLineInit is left untouched.
+            isFixedInterval = new List<bool>();
         }
         private void CreateLineBindingRes(List<int> linePosition)
         {
@@ -1150,6 +1149,7 @@ namespace GalriTec.View.MyChartControl
                     };
                     pointRes[i].Add(point);
                 }
+                isFixedInterval.Add(false);
                 double[] disPlayAxisRange = CalculateYAxisRange(yQueues, i);
                 yAxisMinMax[i].Clear();
                 yAxisMinMax[i].Add(disPlayAxisRange[0]);
