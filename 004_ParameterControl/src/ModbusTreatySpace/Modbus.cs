@@ -130,9 +130,8 @@ namespace ModbusTreatySpace
         //指令10，预置多寄存器
         public  void WriteMultipleRegisters_10(ushort machineAddress, ushort startAddress, ushort registersNumber, ushort[] registersValue)
         {
-            // 132 bytes hold 7 header bytes, 2 CRC bytes and at most 61 registers (7 + 122 + 2 =
-            // 131); a larger registersNumber overruns the array.
-            byte[] address = new byte[132];
+            // The array holds 7 header bytes, 2 bytes per register and 2 CRC bytes.
+            byte[] address = new byte[9 + 2 * registersNumber];
             //功能码地址，写10，检查响应帧
             this.functionCodeAddress = startAddress;
             address[0] = (byte)machineAddress;
@@ -316,12 +315,13 @@ namespace ModbusTreatySpace
                     sendBuff[1] = (byte)cmd;
                     sendBuff[2] = (byte)(dataAddr >> 8);
                     sendBuff[3] = (byte)(dataAddr);
-                    // These bytes hold the byte count 2*dataNum in the register quantity field,
-                    // and the data then starts at offset 6 with no separate byte count byte.
-                    sendBuff[4] = (byte)((2 * dataNum) >> 8);
-                    sendBuff[5] = (byte)((2 * dataNum) & 0xff);
-                    int setCount = 6;
-                    int getCount = 7;
+                    // These bytes hold the register quantity dataNum, followed by the byte count
+                    // 2*dataNum at offset 6; the data then starts at offset 7.
+                    sendBuff[4] = (byte)(dataNum >> 8);
+                    sendBuff[5] = (byte)(dataNum & 0xff);
+                    sendBuff[6] = (byte)(2 * dataNum);
+                    int setCount = 7;
+                    int getCount = 8;
                     //装配数据
                     for (int i = 0; i < dataNum; i++)
                     {
@@ -419,13 +419,13 @@ namespace ModbusTreatySpace
                             // previous values in place.
                             if (num < 6) break;
                             registersNumber = 1;
-                            ReturnMachineAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             registersValue[0] = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             break;
                         case CommModel.WriteMultiple_10:
                             if (num < 6) break;
                             registersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
-                            ReturnMachineAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
                         default:
                             break;
@@ -473,7 +473,7 @@ namespace ModbusTreatySpace
                         case CommModel.Write_06:
                             if (num < 6) break;
                             this.registersNumber = 1;
-                            ReturnMachineAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             registersValue[0] = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             break;
                         case CommModel.WriteMultiple_10:
@@ -527,7 +527,7 @@ namespace ModbusTreatySpace
                     case CommModel.Write_06:
                         if (num < 6) break;
                         this.registersNumber = 1;
-                        ReturnMachineAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                        ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                         registersValue[0] = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                         break;
                     case CommModel.WriteMultiple_10:
