@@ -405,6 +405,16 @@ namespace ParameterControl
             Parameter2.EditTextEvent -= new Parameter2.EditText(Parameter2_EditTextEvent);
 
             Parameter2Module.CommResponseEvent -= new Parameter2Module.CommResponse(Parameter2Module_CommResponeleEvent);
+
+            SystemTick.Stop();
+            SystemTick.Elapsed -= new System.Timers.ElapsedEventHandler(SystemTick_tick);
+            Parameter2.CloseTheCommEvent -= new Parameter2.CloseTheComm(Parameter2_CloseTheCommEvent);
+            Parameter2.OpenTheCommEvent -= new Parameter2.OpenTheComm(Parameter2_OpenTheCommEvent);
+            Parameter2.GetCommListEvent -= new Parameter2.GetCommList(Parameter2_GetCommListEvent);
+            Parameter2.ResetEvent -= new Parameter2.Reset(Parameter2_ResetEvent);
+            Parameter2Module.TableInitEvent -= new Parameter2Module.DataInitTable(Parameter2Module_TableInitEvent);
+            Parameter2Module.UpdateDataTableEvent -= new Parameter2Module.UpdateDataTable(Parameter2Module_UpdateDataTableEvent);
+            Parameter2Module.ResponseTimeOverEvent -= new Parameter2Module.ResponseTimeOver(Parameter2Module_ResponseTimeOverEvent);
         }
 
         /// <summary>
@@ -599,7 +609,7 @@ namespace ParameterControl
                 // places. For example, 12.34 with aa[12] = 2 gives 1234. The result is cast to
                 // UInt16, so only one 16-bit word is sent.
                 double s=Math.Round(double.Parse(aa[1])*Math.Pow(10,double.Parse(aa[12])));
-                UInt16 d = (UInt16)s;
+                UInt16 d = unchecked((UInt16)(Int32)s);
                 Value[0] = d;
 
                 Index = a.String2Uint16(aa[7]);

@@ -264,7 +264,10 @@ namespace ParameterModule
         #region 通信失败提示
         void OverTime()
         {
-            ResponseTimeOverEvent();
+            if (ResponseTimeOverEvent != null)
+            {
+                ResponseTimeOverEvent();
+            }
         }
         #endregion
 
