@@ -180,35 +180,38 @@ namespace ParameterModule
         void serial_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             // Runs on a serial-port worker thread, while the timer raises Elapsed on a thread-pool
-            // thread; both touch buffList and the retry counters with no lock.
+            // thread; both lock buffList while touching it and the retry counters.
             int tempCount = serial.BytesToRead;
             byte[] tempBuff = new byte[tempCount];
             serial.Read(tempBuff, 0, tempCount);
-            foreach (byte b in tempBuff)
+            lock (buffList)
             {
-                buffList.Add(b);
-            }
-            
-
-            // A reply counts as complete once the byte count reaches the expected length; extra
-            // bytes in the same chunk are passed on and cleared along with it.
-            if (buffList.Count >= responseNum)
-            {
-                // Clearing the wait state before dispatch keeps the timer from resending while the
-                // reply is handled.
-                wartingResponse = false;
-                timeCount = 0;
-                reSendCount = 0;
-
-                CommResponseDeal(buffList);
-
-                // The buffer is emptied only after a full reply, so a partial reply builds up
-                // until more bytes come or a resend clears it.
-                buffList.Clear();
-
-
-
+                foreach (byte b in tempBuff)
+                {
+                    buffList.Add(b);
+                }
                 
+
+                // A reply counts as complete once the byte count reaches the expected length; extra
+                // bytes in the same chunk are passed on and cleared along with it.
+                if (buffList.Count >= responseNum)
+                {
+                    // Clearing the wait state before dispatch keeps the timer from resending while the
+                    // reply is handled.
+                    wartingResponse = false;
+                    timeCount = 0;
+                    reSendCount = 0;
+
+                    CommResponseDeal(buffList);
+
+                    // The buffer is emptied only after a full reply, so a partial reply builds up
+                    // until more bytes come or a resend clears it.
+                    buffList.Clear();
+
+
+
+                    
+                }
             }
         }
         #endregion
@@ -220,42 +223,46 @@ namespace ParameterModule
         #region timer dell with timeout
         void timeTick_Elapsed(object sender, ElapsedEventArgs e)
         {
-            if (wartingResponse)
+            lock (buffList)
             {
-                timeCount++;
-                // The count goes to 11 and no further: it is not reset after a resend, so each
-                // later tick while still waiting resends again.
-                if (timeCount > 10)//starts check
+                if (wartingResponse)
                 {
-                    reSendCount++;
-                    if (reSendCount > 10)
+                    timeCount++;
+                    // The count is reset after each resend, so the next resend waits another
+                    // full interval.
+                    if (timeCount > 10)//starts check
                     {
-                        reSendCount = 0;
-                        timeCount = 0;
+                        reSendCount++;
+                        if (reSendCount > 10)
+                        {
+                            reSendCount = 0;
+                            timeCount = 0;
 
-                        // The timeout event is raised on its own thread, so handlers must not
-                        // touch the form directly.
-                        Thread OverTimeThread = new Thread(new ThreadStart(OverTime));
-                        OverTimeThread.Start();
+                            // The timeout event is raised on its own thread, so handlers must not
+                            // touch the form directly.
+                            Thread OverTimeThread = new Thread(new ThreadStart(OverTime));
+                            OverTimeThread.Start();
 
-                        wartingResponse = false;
-                    }
-                    //继续发送
-                    else
-                    {
-                        // Drops any partial reply so bytes from the earlier attempt do not mix
-                        // with the resent one.
-                        buffList.Clear();
+                            wartingResponse = false;
+                        }
+                        //继续发送
+                        else
+                        {
+                            // Drops any partial reply so bytes from the earlier attempt do not mix
+                            // with the resent one.
+                            buffList.Clear();
+                            timeCount = 0;
 
-                        serial_DataSend(oldBuff);
+                            serial_DataSend(oldBuff);
+                        }
+
                     }
 
                 }
-
-            }
-            else 
-            {
-                timeCount = 0;    
+                else 
+                {
+                    timeCount = 0;    
+                }
             }
         }
 
