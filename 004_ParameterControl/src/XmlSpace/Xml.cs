@@ -15,8 +15,8 @@ namespace XmlSpace
             try
             {
                 // The stream stays open for the lifetime of the object so that writes can rewrite
-                // the same file; XmlClose must be called to release it. If opening fails, the
-                // error is swallowed and fs stays null.
+                // the same file; XmlClose must be called to release it. If opening or loading
+                // fails, the stream is released and the error is passed to the caller.
                 fs = new FileStream(path, FileMode.Open, FileAccess.ReadWrite);
                 // A null resolver stops the loader from fetching external entities or DTDs.
                 xmlDoc.XmlResolver = null;
@@ -25,6 +25,11 @@ namespace XmlSpace
             }
             catch
             {
+                if (fs != null)
+                {
+                    fs.Dispose();
+                }
+                throw;
             }
             
         }
