@@ -224,6 +224,49 @@ namespace Tests.GalriTec
         }
 
         [Fact]
+        public void FileLeftBrokenCanBeSavedAgainAfterAFailedRead()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "GalriTecBroken" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                File.WriteAllText(path, "<SystemConfig><G>");
+                new XmlOperation().XmlReadToDataSet(path);
+                File.WriteAllText(path, "<SystemConfig Machine=\"512\"><G><r><a>1</a></r></G></SystemConfig>");
+                Assert.Equal("512", new XmlOperation().XmlReadToDataSet(path).DataSetName);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void WorkbookWithAnEmptySheetKeepsItsOtherSheets()
+        {
+            // As Excel saves a workbook: the data on one sheet, another sheet left blank.
+            string path = Path.Combine(Path.GetTempPath(), "GalriTecSheets" + Guid.NewGuid().ToString("N") + ".xls");
+            var book = new NPOI.HSSF.UserModel.HSSFWorkbook();
+            var sheet = book.CreateSheet("Group");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("Name");
+            sheet.CreateRow(1).CreateCell(0).SetCellValue("P0");
+            book.CreateSheet("Blank");
+            try
+            {
+                using (var file = File.Create(path))
+                {
+                    book.Write(file);
+                }
+                DataSet read = new ExcelOperation().ExcelToDataSet(path);
+                Assert.Equal(new[] { "Group" }, read.Tables.Cast<DataTable>().Select(t => t.TableName));
+                Assert.Equal("P0", read.Tables[0].Rows[0]["Name"]);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void SavedWaveformOpensWithItsSamplesAndChannelNames()
         {
             // As ScopeChartControl.SaveShowData hands it over: the mode notes, "#", then one
