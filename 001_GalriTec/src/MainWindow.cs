@@ -31,7 +31,7 @@ namespace GalriTec
     public partial class MainWindow : BlueWindow, INotifyPropertyChanged, IComponentConnector
     {
         /// <summary>
-        /// Win32 SetThreadExecutionState flags; SleepControl passes their combinations as literals.
+        /// Win32 SetThreadExecutionState flags.
         /// </summary>
         private const uint ES_SYSTEM_REQUIRED = 1u;
         private const uint ES_DISPALY_REQUIRED = 2u;
@@ -319,14 +319,14 @@ namespace GalriTec
         }
         /// <summary>
         /// Selects the combo entry for a level without running the selection logic; callers clear
-        /// isSelectChange first. A level of 0x6677 is treated as 3. The single-axis combo is
+        /// isSelectChange first. SuperPermission is treated as 3. The single-axis combo is
         /// searched by Tag. The multi-axis combo is indexed directly, which needs the item at index
         /// n to carry the level whose value is n, and a level below the item count.
         /// </summary>
         private void AuthorityHandler(int authorityLevel)
         {
             base.Dispatcher.Invoke(new Action(delegate {
-                if (authorityLevel == 0x6677)
+                if (authorityLevel == (int) ParameterPermission.SuperPermission)
                 {
                     authorityLevel = 3;
                 }
@@ -350,20 +350,19 @@ namespace GalriTec
         [DllImport("kernel32.dll")]
         private static extern uint SetThreadExecutionState(uint flags);
         /// <summary>
-        /// true keeps the system and display awake: 0x80000003 is ES_CONTINUOUS |
-        /// ES_DISPALY_REQUIRED | ES_SYSTEM_REQUIRED, that is 0x80000000 + 2 + 1. false passes
-        /// ES_CONTINUOUS alone, which clears the earlier request. The state belongs to the calling
-        /// thread, so both calls should come from the same thread.
+        /// true keeps the system and display awake. false passes ES_CONTINUOUS alone, which
+        /// clears the earlier request. The state belongs to the calling thread, so both calls
+        /// should come from the same thread.
         /// </summary>
         public static void SleepControl(bool isSleep)
         {
             if (isSleep)
             {
-                SetThreadExecutionState(0x80000003);
+                SetThreadExecutionState(ES_CONTINUOUS | ES_DISPALY_REQUIRED | ES_SYSTEM_REQUIRED);
             }
             else
             {
-                SetThreadExecutionState(0x80000000);
+                SetThreadExecutionState(ES_CONTINUOUS);
             }
         }
         public Visibility VisibleValue
@@ -634,7 +633,7 @@ namespace GalriTec
                         this.openAuthority = false;
                         // The single-axis combo has entries only for First, Second and Super, so a
                         // level of 0 is raised to FirstPermission before selecting.
-                        if (((int) currentMainPermission) == 0)
+                        if (currentMainPermission == ParameterPermission.ZeroPermission)
                         {
                             currentMainPermission = ParameterPermission.FirstPermission;
                         }

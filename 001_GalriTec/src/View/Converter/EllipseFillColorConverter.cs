@@ -57,11 +57,11 @@ namespace GalriTec.View.Converter
                     int colorColumnIndex = (int)rowView["FillColorColumn"];
                     return rowView[colorColumnIndex];
                 }
-                return (object)Brushes.Gainsboro;
+                return Brushes.Gainsboro;
             }
             catch (Exception)
             {
-                return (object)Brushes.Gainsboro;
+                return Brushes.Gainsboro;
             }
         }
         public object ConvertBack(object value, Type TargetType, object parameter, System.Globalization.CultureInfo culture)
