@@ -124,9 +124,8 @@ namespace GalriTec.View.ChildWindow
 				// which makes the import check fail.
 				if (text.Contains(".xaml"))
 				{
-					string text2;
-					this.fileDesTBox.ToolTip = (text2 = text);
-					this.filePathTBox.Text = text2;
+					this.fileDesTBox.ToolTip = text;
+					this.filePathTBox.Text = text;
 					this.importFilePath = text;
 				}
 				else
@@ -286,7 +285,7 @@ namespace GalriTec.View.ChildWindow
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 			}
 			if (flag)
@@ -305,8 +304,7 @@ namespace GalriTec.View.ChildWindow
 			}
 			else
 			{
-				ViewHandler viewHandler2 = new ViewHandler();
-				viewHandler2.WarningWindowOpen("ImportFailedWarnLang");
+				viewHandler.WarningWindowOpen("ImportFailedWarnLang");
 			}
 		}
 
@@ -401,7 +399,7 @@ namespace GalriTec.View.ChildWindow
 					}
 				}
 			}
-			catch (Exception ex)
+			catch (Exception)
 			{
 				this.fileDesTBox.Text = "";
 				ViewHandler viewHandler2 = new ViewHandler();
@@ -419,9 +417,8 @@ namespace GalriTec.View.ChildWindow
 			if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
 				text = openFileDialog.FileName;
-				string text2;
-				this.desPathTBox.ToolTip = (text2 = text);
-				this.desPathTBox.Text = text2;
+				this.desPathTBox.ToolTip = text;
+				this.desPathTBox.Text = text;
 			}
 		}
 	}
