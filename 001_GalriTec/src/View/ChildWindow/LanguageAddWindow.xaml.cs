@@ -74,7 +74,7 @@ namespace GalriTec.View.ChildWindow
 					Tag = this.languageCodeList[i],
 					Margin = new Thickness(0.0, 0.0, 30.0, 3.0)
 				};
-				textBox.LostFocus += this.text1_LostFocus;
+				textBox.LostFocus += this.langNameTBox_LostFocus;
 				this.fileWp.Children.Add(langLabel);
 				this.fileWp.Children.Add(textBox);
 			}
@@ -97,14 +97,14 @@ namespace GalriTec.View.ChildWindow
 				this.maCodeWp.Children.Add(button);
 				// An empty pair is added for every machine so both lists keep the same length and
 				// order as machineCodeList before any file is chosen.
-				List<DataSet> item = new List<DataSet>();
-				this.systemInitFileList.Add(item);
-				List<string> item2 = new List<string>();
-				this.systemInitFilePathList.Add(item2);
+				List<DataSet> machineFiles = new List<DataSet>();
+				this.systemInitFileList.Add(machineFiles);
+				List<string> machineFilePaths = new List<string>();
+				this.systemInitFilePathList.Add(machineFilePaths);
 			}
 		}
 
-		private void text1_LostFocus(object sender, RoutedEventArgs e)
+		private void langNameTBox_LostFocus(object sender, RoutedEventArgs e)
 		{
 			TextBox textBox = (TextBox)sender;
 			int index = this.languageCodeList.IndexOf(textBox.Tag.ToString());
@@ -116,17 +116,17 @@ namespace GalriTec.View.ChildWindow
 			System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			string str = this.FindResource("LanguageSetLang") as string;
 			openFileDialog.Title = str;
-			string text = "";
+			string filePath = "";
 			if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
-				text = openFileDialog.FileName;
+				filePath = openFileDialog.FileName;
 				// Any path containing ".xaml" is accepted; otherwise importFilePath is cleared,
 				// which makes the import check fail.
-				if (text.Contains(".xaml"))
+				if (filePath.Contains(".xaml"))
 				{
-					this.fileDesTBox.ToolTip = text;
-					this.filePathTBox.Text = text;
-					this.importFilePath = text;
+					this.fileDesTBox.ToolTip = filePath;
+					this.filePathTBox.Text = filePath;
+					this.importFilePath = filePath;
 				}
 				else
 				{
@@ -167,7 +167,7 @@ namespace GalriTec.View.ChildWindow
 		private void StartImportBtn_Click(object sender, RoutedEventArgs e)
 		{
 			ViewHandler viewHandler = new ViewHandler();
-			bool flag = false;
+			bool languageFilesRewritten = false;
 			string serverPaht = "";
 			try
 			{
@@ -188,43 +188,43 @@ namespace GalriTec.View.ChildWindow
 					// Every chosen parameter file must be named Name_Machine_Folder, e.g.
 					// "ParameterConfig_M1_P1" for machine M1 and ParamInfoPathLang "P1", with Name
 					// from saveNameArray. A machine with no chosen files passes this check.
-					bool flag2 = true;
+					bool fileNamesMatch = true;
 					for (int i = 0; i < this.systemInitFilePathList.Count; i++)
 					{
-						string text3 = this.machineCodeList[i];
+						string machineCode = this.machineCodeList[i];
 						for (int j = 0; j < this.systemInitFilePathList[i].Count; j++)
 						{
 							if (this.systemInitFilePathList[i][j] != "")
 							{
 								string fileNameWithoutExtension = System.IO.Path.GetFileNameWithoutExtension(this.systemInitFilePathList[i][j]);
-								string[] array = fileNameWithoutExtension.Split('_');
-								if (array.Length == 3 && this.saveNameArray.Contains(array[0]) && array[1] == text3 && array[2] == serverPaht)
+								string[] nameParts = fileNameWithoutExtension.Split('_');
+								if (nameParts.Length == 3 && this.saveNameArray.Contains(nameParts[0]) && nameParts[1] == machineCode && nameParts[2] == serverPaht)
 								{
 									continue;
 								}
-								flag2 = false;
+								fileNamesMatch = false;
 								break;
 							}
 							else
 							{
-								flag2 = false;
+								fileNamesMatch = false;
 								break;
 							}
 						}
-						if (!flag2)
+						if (!fileNamesMatch)
 						{
 							break;
 						}
 					}
-					if (!flag2)
+					if (!fileNamesMatch)
 					{
 						viewHandler.WarningWindowOpen("NewConfigFileFailedLang");
 						return;
 					}
 					else
 					{
-						string fileNameWithoutExtension2 = System.IO.Path.GetFileNameWithoutExtension(filePathTBox.Text);
-						if (fileNameWithoutExtension2 != langCodeTBox.Text)
+						string importFileName = System.IO.Path.GetFileNameWithoutExtension(filePathTBox.Text);
+						if (importFileName != langCodeTBox.Text)
 						{
 							File.Move(filePathTBox.Text, this.languageRootPath + langCodeTBox.Text + ".xaml");
 						}
@@ -240,46 +240,46 @@ namespace GalriTec.View.ChildWindow
 						// way.
 						for (int k = 0; k < this.languageCodeList.Count; k++)
 						{
-							ResourceDictionary resourceDictionary2 = new ResourceDictionary
+							ResourceDictionary languageDictionary = new ResourceDictionary
 							{
 								Source = new Uri(this.languagePathList[k], UriKind.Absolute)
 							};
-							if (!resourceDictionary2.Contains(langCodeTBox.Text + "Lang"))
+							if (!languageDictionary.Contains(langCodeTBox.Text + "Lang"))
 							{
-								resourceDictionary2.Add(langCodeTBox.Text + "Lang", langNameArray[k]);
+								languageDictionary.Add(langCodeTBox.Text + "Lang", langNameArray[k]);
 							}
 							XmlWriterSettings xmlWriterSettings = new XmlWriterSettings();
 							xmlWriterSettings.Indent = true;
-							XmlWriter writer2 = XmlWriter.Create(this.languagePathList[k], xmlWriterSettings);
-							XamlWriter.Save(resourceDictionary2, writer2);
+							XmlWriter writer = XmlWriter.Create(this.languagePathList[k], xmlWriterSettings);
+							XamlWriter.Save(languageDictionary, writer);
 							xmlWriterSettings.CloseOutput = true;
-							writer2.Close();
+							writer.Close();
 							// Once any language file is rewritten, the restart question is shown
 							// even if a later step throws.
-							flag = true;
+							languageFilesRewritten = true;
 						}
 						XmlOperation xmlOperation = new XmlOperation();
 						for (int k = 0; k < this.systemInitFilePathList.Count; k++)
 						{
-							string text5 = this.machineCodeList[k];
+							string machineCode = this.machineCodeList[k];
 							for (int l = 0; l < this.systemInitFilePathList[k].Count; l++)
 							{
 								string fileName = System.IO.Path.GetFileName(this.systemInitFilePathList[k][l]);
 								// Parameter files go to File\_<machine>\<ParamInfoPathLang>\;
 								// CreateDirectory does nothing if the folder exists.
-								string str = Environment.CurrentDirectory + "\\File\\_" + text5 + "\\" + serverPaht + "\\";
-								Directory.CreateDirectory(str);
-								xmlOperation.XmlWriteForDataSet2(this.systemInitFileList[k][l], text5, str + fileName);
+								string machineFolder = Environment.CurrentDirectory + "\\File\\_" + machineCode + "\\" + serverPaht + "\\";
+								Directory.CreateDirectory(machineFolder);
+								xmlOperation.XmlWriteForDataSet2(this.systemInitFileList[k][l], machineCode, machineFolder + fileName);
 							}
 							//尝试添加帮助文件.
-							string str2 = Environment.CurrentDirectory + string.Format("\\Help\\{0}\\", serverPaht);
+							string helpFolder = Environment.CurrentDirectory + string.Format("\\Help\\{0}\\", serverPaht);
 							// This sits inside the machine loop, so the help file is copied once
 							// per machine to the same target, overwriting each time.
-							Directory.CreateDirectory(str2);
+							Directory.CreateDirectory(helpFolder);
 							if (File.Exists(this.desPathTBox.Text))
 							{
-								string fileName2 = System.IO.Path.GetFileName(this.desPathTBox.Text);
-								File.Copy(this.desPathTBox.Text, str2 + fileName2, true);
+								string helpFileName = System.IO.Path.GetFileName(this.desPathTBox.Text);
+								File.Copy(this.desPathTBox.Text, helpFolder + helpFileName, true);
 							}
 						}
 					}
@@ -288,10 +288,10 @@ namespace GalriTec.View.ChildWindow
 			catch (Exception)
 			{
 			}
-			if (flag)
+			if (languageFilesRewritten)
 			{
-				bool flag6 = viewHandler.QuestionWindowOpen("ImportSuccessWarnLang");
-				if (flag6)
+				bool restart = viewHandler.QuestionWindowOpen("ImportSuccessWarnLang");
+				if (restart)
 				{
 					this.Close();
 					System.Windows.Application.Current.Shutdown();
@@ -326,7 +326,7 @@ namespace GalriTec.View.ChildWindow
 		/// </summary>
 		private void ImportNewFile(string machineCode)
 		{
-			bool flag = false;
+			bool filesLoaded = false;
 			try
 			{
 				System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog
@@ -345,7 +345,7 @@ namespace GalriTec.View.ChildWindow
 				}
 				if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
-					string text = "";
+					string summary = "";
 					string[] fileNames = openFileDialog.FileNames;
 					int index = this.machineCodeList.IndexOf(machineCode);
 					this.systemInitFileList[index].Clear();
@@ -368,28 +368,28 @@ namespace GalriTec.View.ChildWindow
 						{
 							this.systemInitFileList[index].Add(dataSet);
 							this.systemInitFilePathList[index].Add(fileNames[i]);
-							flag = true;
+							filesLoaded = true;
 						}
 						else
 						{
-							flag = false;
+							filesLoaded = false;
 							break;
 						}
 					}
-					if (flag)
+					if (filesLoaded)
 					{
 						// The summary lists the chosen files for all machines, not just the one
 						// just imported.
 						for (int j = 0; j < this.systemInitFileList.Count; j++)
 						{
-							text = text + (string)this.TryFindResource("Machine" + this.machineCodeList[j]) + ":";
-							text += "\n";
+							summary = summary + (string)this.TryFindResource("Machine" + this.machineCodeList[j]) + ":";
+							summary += "\n";
 							for (int k = 0; k < this.systemInitFilePathList[j].Count; k++)
 							{
-								text = text + this.systemInitFilePathList[j][k] + "\n";
+								summary = summary + this.systemInitFilePathList[j][k] + "\n";
 							}
 						}
-						this.fileDesTBox.Text = text;
+						this.fileDesTBox.Text = summary;
 					}
 					else
 					{
@@ -402,8 +402,8 @@ namespace GalriTec.View.ChildWindow
 			catch (Exception)
 			{
 				this.fileDesTBox.Text = "";
-				ViewHandler viewHandler2 = new ViewHandler();
-				viewHandler2.WarningWindowOpen("InputParaFailedLang");
+				ViewHandler viewHandler = new ViewHandler();
+				viewHandler.WarningWindowOpen("InputParaFailedLang");
 			}
 		}
 
@@ -412,13 +412,13 @@ namespace GalriTec.View.ChildWindow
 			System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			string str = this.FindResource("LanguageSetLang") as string;
 			openFileDialog.Title = str;
-			string text = "";
+			string filePath = "";
 			openFileDialog.Filter = "(*.chm)|*.chm|(*.pdf)|*.pdf|(*.doc)|*.doc|(*.docx)|*.docx";
 			if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
-				text = openFileDialog.FileName;
-				this.desPathTBox.ToolTip = text;
-				this.desPathTBox.Text = text;
+				filePath = openFileDialog.FileName;
+				this.desPathTBox.ToolTip = filePath;
+				this.desPathTBox.Text = filePath;
 			}
 		}
 	}
