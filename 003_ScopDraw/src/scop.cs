@@ -592,8 +592,8 @@ namespace ScopDraw
             if ((mousePosition.X >= 12) && (mousePosition.X <= 1012))
             {
                 // The mouse x maps straight to a sample index, since samples are one pixel apart
-                // from x=12. When the index is past channel 1's data, the previous readout values
-                // are kept.
+                // from x=12. When the index is past a channel's data, that channel's previous
+                // readout value is kept.
                 int Index = mousePosition.X - 12;
                 if ((Index >= 0) && (Index < channel1Buff1.Count))
                 {
@@ -601,8 +601,17 @@ namespace ScopDraw
                     // sample, minus the offset. Gain 2, sample 100 and offset 1 give 2/50*100-1 =
                     // 3, which matches the left-axis label at that height.
                     channel1MouseValue = Channel1YDiv / 50 * channel1Buff1[Index]-channel1_Y_Offset;
+                }
+                if ((Index >= 0) && (Index < channel2Buff1.Count))
+                {
                     channel2MouseValue = Channel2YDiv / 50 * channel2Buff1[Index]-channel2_Y_Offset;
+                }
+                if ((Index >= 0) && (Index < channel3Buff1.Count))
+                {
                     channel3MouseValue = Channel3YDiv / 50 * channel3Buff1[Index]-channel3_Y_Offset;
+                }
+                if ((Index >= 0) && (Index < channel4Buff1.Count))
+                {
                     channel4MouseValue = Channel4YDiv / 50 * channel4Buff1[Index]-channel4_Y_Offset;
                 }
             }

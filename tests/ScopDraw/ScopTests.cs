@@ -71,7 +71,24 @@ namespace Tests.ScopDraw
                 }
             });
         }
-    
+
+        [Fact]
+        public void MouseOverAChannelWithFewerSamplesReadsOnlyTheChannelsThatHaveData()
+        {
+            Hosted((scop, form) =>
+            {
+                scop.Channel1YDiv = 5f;
+                scop.Channel1_1Input(Enumerable.Repeat(100f, 400).ToList());
+                scop.Channel2_1Input(Enumerable.Repeat(50f, 40).ToList());
+                // The pointer over sample 100 of the plot: past channel 2's data, and channels 3
+                // and 4 have none. The control's 10 ms timer reads the samples under it.
+                Cursor.Position = scop.Controls["pictureBoxScop"].PointToScreen(new Point(12 + 100, 150));
+                WinFormsThread.Pump(200);
+                Assert.Equal(10.0, scop.Channel1Value, 3);
+                Assert.Equal(0.0, scop.Channel2Value, 3);
+            });
+        }
+
         /// <summary>The row (or column) along which most pixels match.</summary>
         static int MostMatching(Bitmap plot, bool rows, System.Func<Color, bool> match)
         {
