@@ -137,6 +137,18 @@ namespace Tests.Drive
         }
 
         [Fact]
+        public void ExceptionReplyIsReportedAsItsErrorCode()
+        {
+            // Station 1 refuses a read of 2020 with exception 02 (illegal data address).
+            byte[] reply = { (byte)DriveLine.Station, 0x83, 0x02, 0, 0 };
+            ushort crc = new CrcVerity().CRC16(ref reply, 3);
+            reply[3] = (byte)crc;
+            reply[4] = (byte)(crc >> 8);
+
+            Assert.Equal(ModbusError.ExceptionAddress, new ModbusReceive().Receive(reply).ErrorCode);
+        }
+
+        [Fact]
         public void NoReplyTimesOut()
         {
             ModbusSend modbusSend = new ModbusSend();

@@ -451,9 +451,9 @@ namespace GalriTec.BasicCommunication
                 else
                 {
                     machineAddress = serialbuff[0];
-                    // Function codes outside CommModel, such as exception replies with 0x80 set,
-                    // match no case. Only the address and cmd change, and ModbusError stays
-                    // ExceptionNull.
+                    // An exception reply, with 0x80 set in the function code, sets ModbusError to
+                    // its exception code. Other function codes outside CommModel change only the
+                    // address and cmd, and ModbusError stays ExceptionNull.
                     cmd = (CommModel)serialbuff[1];
 
                     switch (cmd)
@@ -477,6 +477,14 @@ namespace GalriTec.BasicCommunication
                         case CommModel.WriteMultiple_10:
                             registersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             functionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            break;
+                        default:
+                            // An exception reply has bit 0x80 set in its function code and
+                            // the exception code in byte 2.
+                            if ((serialbuff[1] & 0x80) != 0)
+                            {
+                                modbusErrorCode = (ModbusError)serialbuff[2];
+                            }
                             break;
                     }
                 }
@@ -536,6 +544,12 @@ namespace GalriTec.BasicCommunication
                             registersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
+                        default:
+                            if ((serialbuff[1] & 0x80) != 0)
+                            {
+                                modbusErrorCode = (ModbusError)serialbuff[2];
+                            }
+                            break;
                     }
                 }
 
@@ -589,6 +603,12 @@ namespace GalriTec.BasicCommunication
                     case CommModel.WriteMultiple_10:
                         registersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                         ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                        break;
+                    default:
+                        if ((serialbuff[1] & 0x80) != 0)
+                        {
+                            modbusErrorCode = (ModbusError)serialbuff[2];
+                        }
                         break;
                 }
             }

@@ -49,9 +49,9 @@ namespace GalriTec.BasicCommunication
                 else
                 {
                     modbusMessage.SlaveAddress = serialbuff[0];
-                    // A function code outside CommModel, such as a Modbus exception reply with bit
-                    // 0x80 set, matches no case below. The result then carries only SlaveAddress,
-                    // Cmd and ErrorCode ExceptionNull.
+                    // A Modbus exception reply, with bit 0x80 set in the function code, carries its
+                    // exception code as ErrorCode. Any other function code outside CommModel gives
+                    // only SlaveAddress, Cmd and ErrorCode ExceptionNull.
                     modbusMessage.Cmd = (CommModel)serialbuff[1];
 
                     switch (modbusMessage.Cmd)
@@ -79,6 +79,14 @@ namespace GalriTec.BasicCommunication
                             // values, so RegisterValue stays empty.
                             modbusMessage.RegistersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             modbusMessage.RegisterAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
+                            break;
+                        default:
+                            // An exception reply has bit 0x80 set in its function code and
+                            // the exception code in byte 2.
+                            if ((serialbuff[1] & 0x80) != 0)
+                            {
+                                modbusMessage.ErrorCode = (ModbusError)serialbuff[2];
+                            }
                             break;
                     }
                 }
@@ -142,6 +150,12 @@ namespace GalriTec.BasicCommunication
                             modbusMessage.RegistersNumber = (ushort)((serialbuff[4] << 8) + serialbuff[5]);
                             modbusMessage.RegisterAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
+                        default:
+                            if ((serialbuff[1] & 0x80) != 0)
+                            {
+                                modbusMessage.ErrorCode = (ModbusError)serialbuff[2];
+                            }
+                            break;
                     }
                 }
 
@@ -204,6 +218,12 @@ namespace GalriTec.BasicCommunication
                             modbusMessage.SlaveAddress = serialbuff[0];
                             modbusMessage.RegisterAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
+                        default:
+                            if ((serialbuff[1] & 0x80) != 0)
+                            {
+                                modbusMessage.ErrorCode = (ModbusError)serialbuff[2];
+                            }
+                            break;
                     }
                 }
 
@@ -218,7 +238,7 @@ namespace GalriTec.BasicCommunication
         /// <summary>
         /// A 03 reply is kept byte by byte. Each data byte becomes one RegisterValue element (0 to
         /// 255) instead of being paired into 16-bit registers, and RegistersNumber stays 0. Other
-        /// function codes set only SlaveAddress and Cmd.
+        /// function codes set only SlaveAddress and Cmd, and an exception reply its ErrorCode.
         /// </summary>
         public ModbusMssage ReceiveCheckMachineInfo(byte[] serialbuff)
         {
@@ -253,6 +273,12 @@ namespace GalriTec.BasicCommunication
                                 registerValue[i] =serialbuff[i + 3];
                             }
                             modbusMessage.RegisterValue = registerValue;
+                            break;
+                        default:
+                            if ((serialbuff[1] & 0x80) != 0)
+                            {
+                                modbusMessage.ErrorCode = (ModbusError)serialbuff[2];
+                            }
                             break;
                     }
                 }

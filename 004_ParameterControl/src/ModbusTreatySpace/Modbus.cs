@@ -428,6 +428,12 @@ namespace ModbusTreatySpace
                             ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
                         default:
+                            // An exception reply has bit 0x80 set in its function code and
+                            // the exception code in byte 2.
+                            if ((serialbuff[1] & 0x80) != 0)
+                            {
+                                modbusErrorCode = (ModbusError)serialbuff[2];
+                            }
                             break;
                     }
                 }
@@ -482,6 +488,10 @@ namespace ModbusTreatySpace
                             ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                             break;
                         default:
+                            if ((serialbuff[1] & 0x80) != 0)
+                            {
+                                modbusErrorCode = (ModbusError)serialbuff[2];
+                            }
                             break;
                     }
                 }
@@ -536,6 +546,10 @@ namespace ModbusTreatySpace
                         ReturnFunctionCoderAddress = (ushort)((serialbuff[2] << 8) + serialbuff[3]);
                         break;
                     default:
+                        if ((serialbuff[1] & 0x80) != 0)
+                        {
+                            modbusErrorCode = (ModbusError)serialbuff[2];
+                        }
                         break;
                 }
             }
