@@ -17,15 +17,15 @@ namespace GalriTec.View.Converter
         public object Convert(object[] value, Type TargetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Expects the row view in value[0] and the cell in value[1], and returns CurrentValue
-            // of the CurrentParameterValue in column 3. Another type there, or too few values,
-            // ends in null.
+            // of the CurrentParameterValue in column 2 (column 3 holds the edit value). Another
+            // type there, or too few values, ends in null.
             try
             {
                 DataRowView drv = value[0] as DataRowView;
                 if (drv == null) return null;//新增一行时，会进入，防止空指针
                 DataGridCell current = value[1] as DataGridCell;
                 if (current == null) return null;
-                CurrentParameterValue cpv = drv.Row[3] as CurrentParameterValue;
+                CurrentParameterValue cpv = drv.Row[2] as CurrentParameterValue;
                 return cpv.CurrentValue;
             }
             catch (Exception)
