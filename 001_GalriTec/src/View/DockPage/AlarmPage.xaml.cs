@@ -338,8 +338,8 @@ namespace GalriTec.View.DockPage
                                 }
                                 newRow[8] = uvwZero5;
                                 //DI报警
-                                var diZero = Convert.ToString(registerValue[13] >> 8 & 0xff, 2);
-                                // Bits 8 to 15 of word 13, padded to eight binary digits.
+                                var diZero = Convert.ToString(registerValue[13] & 0xff, 2);
+                                // Bits 0 to 7 of word 13, padded to eight binary digits.
                                 if (diZero.Length < 8)
                                 {
                                     for (int i = 0; diZero.Length < 8; i++)

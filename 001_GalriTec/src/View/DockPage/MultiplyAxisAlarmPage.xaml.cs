@@ -480,7 +480,7 @@ namespace GalriTec.View.DockPage
                                 }
                                 row[8] = tempVal5;
                                 //DI警报
-                                string tempVal6 = Convert.ToString(registerValue[13] >> 8 & 255, 2);
+                                string tempVal6 = Convert.ToString(registerValue[13] & 255, 2);
                                 if (tempVal6.Length < 8)
                                 {
                                     int tempIndex = 0;
@@ -537,8 +537,14 @@ namespace GalriTec.View.DockPage
                 catch (Exception e)
                 {
                     // Any exception empties the current alarm table; the history table is left as
-                    // it is.
+                    // it is. The alarm keys and every station's stored registers go with it, so
+                    // the next block from each station is parsed and its alarms are added again.
                     currAlarmDv.Table.Clear();
+                    this.currentAlarmArrayList.Clear();
+                    foreach (ushort station in mutiAxisOldAlarmDic.Keys.ToList())
+                    {
+                        this.mutiAxisOldAlarmDic[station] = new List<ushort>();
+                    }
                 }
             }));
 
