@@ -172,7 +172,7 @@ namespace GalriTec.View.ChildWindow
 			try
 			{
 				//关键字对应语言类型不为空,导入文件不为空,语言名称不为空,指向的文件存在
-				if (langCodeTBox.Text != "" && desPathTBox.Text != "" && importFilePath != "" && !langNameArray.Contains("") && File.Exists(filePathTBox.Text))
+				if (langCodeTBox.Text != "" && desPathTBox.Text != "" && importFilePath != "" && !langNameArray.Any(string.IsNullOrEmpty) && File.Exists(filePathTBox.Text))
 				{
 					// The imported dictionary is loaded only to read ParamInfoPathLang; if that
 					// key is absent, serverPaht stays "".

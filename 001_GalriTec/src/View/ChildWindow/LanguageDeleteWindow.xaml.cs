@@ -68,8 +68,8 @@ namespace GalriTec.View.ChildWindow
             // to willDeletePath. Each kept file loses the "<code>Lang" entries of the languages
             // being deleted.
             ViewHandler viewHandler = new ViewHandler();
-            // Any exception ends the operation silently; files already rewritten or deleted stay
-            // that way.
+            // Any exception ends the operation with its message in a warning; files already
+            // rewritten or deleted stay that way.
             try
             {
                 List<string> willDeleteCode = new List<string>();//需要改写的语言程序集路径
@@ -157,8 +157,9 @@ namespace GalriTec.View.ChildWindow
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                viewHandler.WarnWindowOpen(ex.Message);
             }
         }
         /// <summary>
