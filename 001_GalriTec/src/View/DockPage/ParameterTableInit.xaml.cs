@@ -1294,6 +1294,10 @@ namespace GalriTec.View.DockPage
                 {
                     if (addr != addrTemp)
                     {
+                        foreach (int rowIndex in rowIndexArray)
+                        {
+                            ((EditParameterValue)DvList[DvListIndex].Table.Rows[rowIndex][editPoRe]).MultiRowIndexList = rowIndexArray.ToList<int>();
+                        }
                         rowIndexArray.Clear();
                         rowIndexArray.Add(value.RowIndex);
                         foreach (int rowIndex in rowIndexArray)
@@ -2314,7 +2318,8 @@ namespace GalriTec.View.DockPage
                     }
                     if (getList.Count != 0 && getList[getList.Count - 1].RegisterAddr == 32791)
                     {
-                        specialRegMsgIndex = getList.Count - 1;
+                        // Its place in setList, which this table's messages join below.
+                        specialRegMsgIndex = setList.Count + getList.Count - 1;
                     }
                     setList.AddRange(getList);
                     iserErrorIndex.AddRange(errorIndex);
@@ -2664,7 +2669,7 @@ namespace GalriTec.View.DockPage
             try
             {
                 String minValue = datarow.ItemArray[14].ToString(); //系数幂次
-                String maxValue = datarow.ItemArray[21].ToString(); //最大值
+                String maxValue = datarow.ItemArray[11].ToString(); //最大值
                 int regisNum = Convert.ToInt32(datarow["RegisterNum"]); //寄存器个数
                 registerArray = new ushort[regisNum];
                 if (editValue.EditValue != "" && minValue != null && maxValue != "")
