@@ -431,11 +431,18 @@ namespace GalriTec.View.ChildWindow
             {
                 IniFileOperatoin iniFileOperatoin = new IniFileOperatoin(Environment.CurrentDirectory + "\\Init\\Config\\BasicInit.ini");
                 IniFileOperatoin iniFileOperatoin2 = new IniFileOperatoin(Environment.CurrentDirectory + "\\Init\\Config\\ScopeInit.ini");
-                // Only a model folder created here is removed. Entries already written to BasicInit.ini,
-                // ScopeInit.ini or the language files are not undone.
+                // Only a model folder created here is removed. Once the model was listed in
+                // BasicInit.ini, its key and its ModeQuick section in ScopeInit.ini are removed
+                // too, so no listed model lacks its folder. Names already written to the language
+                // files stay.
                 if (folderCreated && System.IO.Directory.Exists(savePath))
                 {
                     System.IO.Directory.Delete(savePath, true);
+                }
+                if (setSucc2)
+                {
+                    iniFileOperatoin.WriteValueIniFle("AllMachineModel", "MachineModel" + machineCodeList.Count, null);
+                    iniFileOperatoin2.DeleteSectionIniFile(productCode + "ModeQuick");
                 }
                 viewHandler.WarningWindowOpen("AddProductFailedLang");
             }
